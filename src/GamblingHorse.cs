@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds no behaviour. It only gives the horse-bet slider its own component type.
+/// </summary>
+public class GamblingHorse : CitySceneAddSubSlider {
+}

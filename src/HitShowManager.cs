@@ -1,0 +1,22 @@
+using UnityEngine;
+
+/// <summary>
+/// Spawns hit markers; each one animates and removes itself.
+/// </summary>
+public class HitShowManager : MonoBehaviour {
+    public HitInfo hitInfo;
+    public static HitShowManager Instance; // singleton
+
+    void Awake() {
+        if (Instance == null) {
+            Instance = this;
+        }
+    }
+
+    public void Create(Vector3 newPos) {
+        HitInfo instance = Instantiate(hitInfo, newPos, Quaternion.identity) as HitInfo;
+    }
+
+    void Update() {
+    }
+}

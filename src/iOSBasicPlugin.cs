@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class iOSBasicPlugin 
+{
+	/// <summary>
+	/// True for both Wi-Fi and mobile data; reachability does not prove a server can be reached.
+	/// </summary>
+	public static bool IsInternet()
+	{
+        bool internet = Application.internetReachability != NetworkReachability.NotReachable;
+
+        return internet;
+	}
+}
