@@ -198,12 +198,12 @@ public class ArmyLoader : MonoBehaviour {
         else EnemyStartArmy[(int)squad.unitParams.armyType]--;
 
         if (dontDestroy) {
-            tile.unitOnTile = null;
+            tile.setUnitOnTile(null);
             squad.walkTile_ = null;
             squad.gameObject.SetActive(false);
             Debug.Log("Dont Destroy");
         } else {
-            tile.unitOnTile = null;
+            tile.setUnitOnTile(null);
             gameSettings.army.Remove(squad);
             Destroy(squad.gameObject);
             Debug.Log("Destroy");

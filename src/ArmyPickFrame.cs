@@ -177,7 +177,7 @@ public class ArmyPickFrame : MonoBehaviour
 
 					foreach(PickerElement element in pickerElements)
 					{
-						if(element.armyType == tile.unitOnTile.GetComponent<Squad>().unitParams.armyType)
+						if((int)element.armyType == (int)tile.unitOnTile.GetComponent<Squad>().unitParams.armyType)
 						{
 							element.unitsLeft++;
 							break;

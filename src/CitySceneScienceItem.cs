@@ -70,7 +70,7 @@ public class CitySceneScienceItem : CitySceneAddSubSlider {
 		// level), halved for each level reached. For example, 4 × 0.5 / 2² = 0.5, shown as
 		// "50.0%".
 		float scientistPower = gameResources.scientistsInScience[(int)scienceEnum]
-			*(gameResources.ScientistsMulti+gameResources.ScientistsMultiLevel*Mathf.FloorToInt(gameResources.ScienceLevel[(int)Game_Resources.ScienceEnum.knowledge]))
+			*(gameResources.ScientistsMulti+gameResources.ScientistsMultiLevel*Mathf.FloorToInt(gameResources.ScienceLevel[(int)Game_Resources.ScienceEnum.Science]))
 				/ Mathf.Pow(2,ist);
 		scientistPower*=100f;
 		progressLabel.text = scientistPower.ToString("0.0")+ "%";

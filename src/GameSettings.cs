@@ -387,7 +387,7 @@ public class GameSettings : MonoBehaviour {
     //---------------------------------
     public void ClearTiles() {
         foreach (TileProperties t in mapTilesProp_) {
-            t.setTilesEnabled(false, false, true);
+            t.setTilesEnabled(false, false, true, null);
         }
     }
     /// <summary>

@@ -1086,7 +1086,7 @@ public class Game_Resources : MonoBehaviour {
 
         // Race bonuses raise starting levels. Level 1 gives no bonus, since the income formulas
         // use level - 1.
-        if (playerRace == ArmySettings.Race.Egyptians)
+        if (playerRace == ArmySettings.Race.Egiptians)
         {
             ScienceLevel[(int)ScienceEnum.Food] = 3;
             ScienceLevel[(int)ScienceEnum.Science] = 4;
@@ -1137,7 +1137,7 @@ public class Game_Resources : MonoBehaviour {
         {
             if (playerRace == ArmySettings.Race.Gauls)
             { SA_Singleton<UM_GameServiceManager>.Instance.UnlockAchievement("emg.vikingdominion"); }
-            if (playerRace == ArmySettings.Race.Egyptians)
+            if (playerRace == ArmySettings.Race.Egiptians)
             { SA_Singleton<UM_GameServiceManager>.Instance.UnlockAchievement("emg.egyptiandominion"); }
             if (playerRace == ArmySettings.Race.Romans)
             { SA_Singleton<UM_GameServiceManager>.Instance.UnlockAchievement("emg.romandominion"); }

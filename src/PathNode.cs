@@ -62,6 +62,10 @@ public class PathNode : MonoBehaviour, IPathNode<PathNode>
 	public static int pnIndex = 0;
 
 	public TileProperties tile;
+	/// <summary>
+	/// Who stands on the tile, written by TileProperties.setUnitOnTile: 0 player, 1 other side, -1 none.
+	/// </summary>
+	public int UnitOnTileId = -1;
 	
 	void Start()
 	{

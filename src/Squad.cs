@@ -525,7 +525,7 @@ public class Squad : MonoBehaviour {
 	/// not None. canAttack also sets the archers' close-range flag as a side effect.
 	/// </summary>
 	public bool canAttackUnit(Squad enemy) {
-		if (canAttack(enemy.walkTile_, unitParams.ActionsLeft, unitParams.attackRange) && armySide != enemy.armySide && enemy.armySide != ArmySettings.Armyside.None) {
+		if (canAttack(enemy.walkTile_, unitParams.ActionsLeft, unitParams.attackRange) && armySide != enemy.armySide && enemy.armySide != ArmySettings.Armyside.Neutral) {
 			return true;
 		}
 		return false;

@@ -56,6 +56,19 @@ public class TileProperties : MonoBehaviour {
 
     }
 	
+	/// <summary>
+	/// Placement highlight: green, a unit may go here; red, it may not; grey, the plain grid; empty, none.
+	/// Shown on the area objects with the same tints setTilesEnabled uses.
+	/// </summary>
+	public enum TileType { empty, green, red, grey }
+
+	public void SetTileType(TileType type)
+	{
+		emptyArea.GetComponent<MeshRenderer>().material.color = new Color(1f, 1f, 1f, type == TileType.grey ? 0.25f : 0f);
+		canStepArea.GetComponent<MeshRenderer>().material.color = new Color(1f, 1f, 1f, type == TileType.green ? 0.5f : 0f);
+		canAttackArea.GetComponent<MeshRenderer>().material.color = new Color(1f, 1f, 1f, type == TileType.red ? 0.5f : 0f);
+	}
+
 	//zmienna deselected dla odznaczania gdy nie mozna podejsc lub zaatakowac
 
 	public bool setTilesEnabled(bool show, bool deselected, bool isPlayer, Squad selectedSquad)

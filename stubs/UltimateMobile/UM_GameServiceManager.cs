@@ -1,0 +1,39 @@
+// Stand-in for Ultimate Mobile's game services (UM_GameServiceManager): keeps the achievements unlocked and the scores submitted.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UM_GameServiceManager : SA_Singleton<UM_GameServiceManager>
+{
+	readonly List<string> achievements = new List<string>();
+	readonly List<KeyValuePair<string, long>> scores = new List<KeyValuePair<string, long>>();
+
+	public IReadOnlyList<string> UnlockedAchievements { get { return achievements; } }
+	public IReadOnlyList<KeyValuePair<string, long>> SubmittedScores { get { return scores; } }
+
+	public void Connect()
+	{
+		Debug.Log("Game services: connected");
+	}
+
+	public void UnlockAchievement(string id)
+	{
+		if (!achievements.Contains(id)) achievements.Add(id);
+		Debug.Log("Game services: achievement " + id);
+	}
+
+	public void SubmitScore(string leaderboardId, long score)
+	{
+		scores.Add(new KeyValuePair<string, long>(leaderboardId, score));
+		Debug.Log("Game services: score " + score + " to " + leaderboardId);
+	}
+
+	public void ShowAchievementsUI()
+	{
+		Debug.Log("Game services: achievements [" + string.Join(", ", achievements) + "]");
+	}
+
+	public void ShowLeaderBoardsUI()
+	{
+		Debug.Log("Game services: scores [" + string.Join(", ", scores) + "]");
+	}
+}

@@ -1,0 +1,22 @@
+// Stand-in for Unity's engine (UnityEngine): the host's way in for player input and the network state.
+namespace UnityEngine
+{
+	public static partial class EngineHost
+	{
+		public static void Back() { Input.back = true; }
+
+		public static void Tap(Vector3 world)
+		{
+			Camera cam = Camera.main;
+			Input.mousePosition = cam != null ? cam.WorldToScreenPoint(world) : world;
+			Input.mouseUp = true;
+		}
+
+		public static void Touches(params Touch[] touches) { Input.touches = touches ?? new Touch[0]; }
+
+		public static void SetOnline(bool online)
+		{
+			Application.internetReachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+		}
+	}
+}

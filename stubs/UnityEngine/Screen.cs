@@ -1,0 +1,10 @@
+// Stand-in for Unity's engine (UnityEngine): a fixed 1280x720 landscape screen.
+namespace UnityEngine
+{
+	public static class Screen
+	{
+		public static int width => 1280;
+		public static int height => 720;
+		public static bool autorotateToPortrait, autorotateToPortraitUpsideDown;
+	}
+}

@@ -1,0 +1,50 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The engine stand-in is one static world, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// Each test starts the game as the host does, from nothing, with a save folder of its own.
+public abstract class GameTest : IDisposable
+{
+    protected readonly string saveDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+    protected GameTest()
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", saveDir);
+        Restart();
+    }
+
+    /// Ends the run and starts the program again on the same save folder, as a player reopening the game.
+    protected void Restart()
+    {
+        EngineHost.Reset();
+        EngineHost.SetOnline(true);
+        // Analytics.MonoSingleton refuses to come back once destroyed, for the rest of the process.
+        typeof(Analytics.MonoSingleton<Analytics.Flurry>).GetField("s_IsDestroyed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        Scenes.RegisterAll();
+        EngineHost.LoadNow("MainMenu");
+        EngineHost.Run(0.1f);
+    }
+
+    /// Runs the player's commands through the host and returns the screen it prints.
+    protected string Do(params string[] commands)
+    {
+        foreach (string command in commands) Commands.Execute(command);
+        return ScreenPrinter.Render();
+    }
+
+    protected static string Scene { get { return SceneManager.GetActiveScene().name; } }
+
+    protected static Game_Resources Res { get { return Game_Resources.FindGameResources(); } }
+
+    public void Dispose()
+    {
+        EngineHost.Reset();
+        try { Directory.Delete(saveDir, true); } catch (IOException) { }
+    }
+}
