@@ -156,19 +156,27 @@ public static class CityScene
         g.buttonRestart = B.Button("Again", g.transform, g.restartScene).gameObject;
 
         g.obstawiles = B.Obj("YourBet", g.transform);
-        g.betLabel = B.Label("GoldAfterBet", g.obstawiles.transform);
+        g.betLabel = B.Label("YourStake", g.obstawiles.transform);
         g.betFace = Sprite("BetHorse", g.obstawiles.transform, true);
         g.betColor = Sprite("BetColours", g.obstawiles.transform, true);
         g.winLabel2 = B.Label("WonText", g.transform, "You won:");
         g.winLabel = B.Label("Won", g.transform);
 
+        // each place is captioned with its horse's sprite name, so the printed screen tells who placed where
         g.podium = B.Obj("Podium", g.transform, false);
         g.podiumPlaces = new GameObject[3];
         for (int i = 0; i < 3; i++)
         {
-            g.podiumPlaces[i] = B.Obj("Place" + (i + 1), g.podium.transform);
-            Sprite("Place" + (i + 1) + "Horse", g.podiumPlaces[i].transform, true);
+            g.podiumPlaces[i] = B.Label("Place" + (i + 1), g.podium.transform).gameObject;
+            g.podiumPlaces[i].AddComponent<SpriteCaption>().sprite =
+                Sprite("Place" + (i + 1) + "Horse", g.podiumPlaces[i].transform, true).GetComponent<UISprite>();
         }
+    }
+
+    class SpriteCaption : MonoBehaviour
+    {
+        public UISprite sprite;
+        void LateUpdate() { GetComponent<UILabel>().text = sprite.spriteName; }
     }
 
     static GameObject Point(string name, Transform parent, float x, int lane)

@@ -133,7 +133,7 @@ public class AiScript : MonoBehaviour {
         // player has units left, plays the banner for the player's turn.
         game.ClearTiles();
 
-        HUD_Control.Instance.btnEndTurn.SetActive(true);
+        HUD_Control.Instance.btnEndTurn.SetActive(GameSettings.inBattle);
 
         RefreshPlayerArmy();
         if (currentPlayerArmy.Count > 0) {

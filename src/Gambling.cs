@@ -225,7 +225,7 @@ public class Gambling : MonoBehaviour {
 		winLabel.gameObject.SetActive(true);
 		winLabel2.gameObject.SetActive(true);
 		winLabel.text = "0";
-		int currBet = gameResources.getValue(horseBets.costValue[0]);
+		int currBet = gameResources.getValue(horseBets.mainValue);
 		betLabel.text = currBet.ToString();
 		betFace.updateSpriteManual((ArmySettings.Race) selectedHorse);
 		betColor.updateSpriteManual((ArmySettings.Race) selectedHorse);

@@ -121,12 +121,13 @@ public class GameSettings : MonoBehaviour {
     /// </summary>
     void Start() {
         inBattle = false;
+        Squad.isAttackStarted = false;
         HUD_Control.Instance.szarfa.Hide();
         army = new List<Squad>();
         // Tiles are cached once; tiles added under mapTiles later are missed by ClearTiles and the
         // confirm-box layer changes.
         mapTilesProp_ = mapTiles.GetComponentsInChildren<TileProperties>();
-        armyloader.LoadUnits();
+        armyloader.LoadUnits(false);
 
         aiScript = GetComponent<AiScript>();
 
@@ -281,12 +282,12 @@ public class GameSettings : MonoBehaviour {
                                                 // display after the attack.
                                                 SelectUnit(ref selectedSquad);
                                             }else{
-                                                // The enemy is out of direct reach but inside the
-                                                // displayed attack range, so the squad walks up
-                                                // first and then attacks.
-                                                if(selectedSquad.tilesInAttackRange.Contains(sq.walkTile_) && !lockMove){
+                                                // The enemy is out of direct reach but a tile beside
+                                                // it is in walk range with an action left, so the
+                                                // squad walks up first and then attacks.
+                                                if(selectedSquad.tilesInWalkRange.Contains(sq.walkTile_) && !lockMove){
                                                     Debug.Log("enemy w zasiegu chodzenia - podejsc i wtedy zaatakowac");
-                                                    List<PathNode> path = AStarHelper.Calculate(selectedSquad.walkTile_.pathNode, sq.walkTile_.pathNode);
+                                                    List<PathNode> path = AStarHelper.Calculate(selectedSquad.walkTile_.pathNode, sq.walkTile_.pathNode, false, true);
                                                     TileProperties tpropNeigh = null;
                                                     // The last node of the path is used as the tile to
                                                     // attack from; an empty or null path leaves it null

@@ -746,6 +746,7 @@ public class Game_Resources : MonoBehaviour {
         }
         else
         {
+            Minerals -= MineralsSub;
             if (MineralsSub > Minerals)
             {
                 AddMessageText("You do not have sufficient amounts of minerals. Remedy this!" 
@@ -757,7 +758,6 @@ public class Game_Resources : MonoBehaviour {
                 AddMessageText("Your mineral reserves are becoming smaller and smaller. Be mindful of them.", Color.yellow);
 
             }
-            Minerals -= MineralsSub;
         }
 
         if (ScientistsUnemployed > 0)
@@ -822,6 +822,7 @@ public class Game_Resources : MonoBehaviour {
         }
         else
         {
+            Gold -= GoldSub;
             if (GoldSub > Gold)
             {
                 AddMessageText("You do not have sufficient amounts of gold. Remedy this! Otherwise, next year, your army will desert.", Color.red);
@@ -832,7 +833,6 @@ public class Game_Resources : MonoBehaviour {
             {
                 AddMessageText("You gold reserves are depleting. An army will not fight without gold. An empire will not exist with no army.", Color.yellow);
             }
-            Gold -= GoldSub;
         }
 
         // Storage caps use floor(level) rather than level - 1. With 2 cities at Taxes level 1, the
@@ -1016,6 +1016,7 @@ public class Game_Resources : MonoBehaviour {
         lastConquer = 1;
         TurnNumber = -1;
         enemyRideChance = 0;
+        AttackedProvinceId = -1;
 
         // Difficulty and playerRace must be set before this is called.
         switch (difficult)
@@ -1083,6 +1084,7 @@ public class Game_Resources : MonoBehaviour {
         {
             EnemyPresetId[i] = 0;
         }
+        for (int i = 0; i < ProvincesRaces.Length; i++) ProvincesRaces[i] = 0;
 
         // Race bonuses raise starting levels. Level 1 gives no bonus, since the income formulas
         // use level - 1.

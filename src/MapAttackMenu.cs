@@ -298,8 +298,8 @@ public class MapAttackMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// Fills the post-battle summary from the squads still in GameSettings and records the result
-    /// for AttackedProvinceId.
+    /// Fills the post-battle summary from the squads still in GameSettings and sets the result
+    /// (Victory) that BtnContinue records for AttackedProvinceId.
     /// </summary>
     public void FillSumaryMenu(int[] diffPlayer, int[] diffEnemy, bool victory)
     {
@@ -349,8 +349,6 @@ public class MapAttackMenu : MonoBehaviour
             {
                 gameResources.Victory = true;
             }
-
-            gameResources.ConquerProvince(gameResources.AttackedProvinceId, true);
         }
         else
         {
@@ -363,8 +361,6 @@ public class MapAttackMenu : MonoBehaviour
             {
                 gameResources.Victory = false;
             }
-
-            gameResources.ConquerProvince(gameResources.AttackedProvinceId, false);
         }
     }
 

@@ -220,6 +220,7 @@ public class MapSceneLogic : MonoBehaviour {
         else
         {
             AdsManager.Instance.Show(AdsManager.ADS_TYPE.AT_REWARD, "Additional Gold");
+            AdsManager.Instance.OnAdWatchedReward -= OnAdWatchedReward;
             AdsManager.Instance.OnAdWatchedReward += OnAdWatchedReward;
         }
     }

@@ -43,8 +43,8 @@ public class SaveElement : MonoBehaviour {
 				filedElement.SetActive(true);
 			}
 		} else {
-            // The exclusive upper bound means only races 0 and 1 are shown for an empty slot.
-            int tempInt = Random.Range(0, 2);
+            // The upper bound is exclusive: races 0 to 2 for an empty slot.
+            int tempInt = Random.Range(0, 3);
             ArmySettings.Race tempRace = (ArmySettings.Race)tempInt;
             generalFace[1].updateSpriteManual(tempRace);
             emptyElement.SetActive(true);

@@ -38,6 +38,14 @@ public abstract class GameTest : IDisposable
         return ScreenPrinter.Render();
     }
 
+    /// From the main menu: Play, a slot's New, a race, (a difficulty,) Start; returns the map's screen.
+    protected string NewGame(string race, string level = null, int slot = 1)
+    {
+        Do("click Play", "click New" + slot, "click " + race);
+        if (level != null) Do("click " + race + "Difficulty", "click " + level);
+        return Do("click " + race + "Start");
+    }
+
     protected static string Scene { get { return SceneManager.GetActiveScene().name; } }
 
     protected static Game_Resources Res { get { return Game_Resources.FindGameResources(); } }

@@ -1,12 +1,184 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
+using UnityEngine;
 using Xunit;
 
 public class MainMenuTests : GameTest
 {
+    static UM_GameServiceManager Services { get { return SA_Singleton<UM_GameServiceManager>.Instance; } }
+
     [Fact]
     public void NewGameOpensTheMapWithAFreshEmpireOfTheChosenRace()
     {
-        Do("click Play", "click New1", "click Gauls", "click GaulsStart");
+        NewGame("Romans");
+        Res.Gold = 5; Res.Army[2] = 3; Res.ConqueredProvincesId[7] = true;
+        Do("click EndTurn", "click Back", "click ExitYes");
+
+        Assert.Contains("Turn=\"Turn: 0\"", NewGame("Gauls", "Hard", 2));
         Assert.Equal("MapScene", Scene);
         Assert.Equal(ArmySettings.Race.Gauls, Res.playerRace);
+        Assert.Equal(Game_Resources.Diffucult.Hard, Res.difficult);
+        Assert.Equal(new float[] { 1, 3, 1, 4, 1, 2, 1 }, Res.ScienceLevel); // Population 3, Mining 4, Weapon 2
+        Assert.Equal(936936888, Res.Gold);
+        Assert.Equal(0, Res.Army[2]);
+        Assert.Equal(1, Res.Cities);
+        Assert.True(Res.ConqueredProvincesId[0]);
+        Assert.Equal(2, Res.SaveId);
+        Assert.True(File.Exists(Path.Combine(saveDir, "EmpireManager2.txt")));
+    }
+
+    [Fact]
+    public void SaveSlotsShowTheirSavesLoadAndDeleteOnlyWhenConfirmed()
+    {
+        HashSet<string> emptyFaces = new HashSet<string>();
+        for (int run = 0; run < 10; run++, Restart())
+        {
+            Do("click Play");
+            foreach (SaveElement e in Object.FindObjectsOfType<SaveElement>()) emptyFaces.Add(e.generalFace[1].GetComponent<UISprite>().spriteName);
+        }
+        Assert.Equal(3, emptyFaces.Count); // a random race's general
+        NewGame("Egiptians", "VeryHard", 2);
+        Do("click EndTurn");
+        Res.Gold = 4321;
+        Res.ConqueredProvincesId[5] = true;
+        Do("click Back", "click ExitYes");
+        Restart();
+
+        string s = Do("click Play");
+        Assert.Contains("Empty1: [New1]", s);
+        Assert.Contains("Saved2: Turn=\"1\" Lands=\"2\" Difficulty=\"Ranking\" [Load2] [Delete2]", s);
+        SaveElement slot = Object.FindObjectsOfType<SaveElement>().First(e => e.saveId == 2);
+        Assert.Equal("egypt_general", slot.generalFace[0].GetComponent<UISprite>().spriteName);
+
+        Assert.Contains("ConfirmDelete2:", Do("click Delete2"));
+        Assert.Contains("Saved2: Turn=\"1\"", Do("click No2"));
+        Do("click Load2");
+        Assert.Equal("MapScene", Scene);
+        Assert.Equal(1, Res.TurnNumber);
+        Assert.Equal(4321, Res.Gold);
+        Assert.Equal(ArmySettings.Race.Egiptians, Res.playerRace);
+        Assert.Equal(Game_Resources.Diffucult.Ranking, Res.difficult);
+
+        Do("click Back", "click ExitYes", "click Play", "click Delete2");
+        Assert.Contains("Empty2: [New2]", Do("click Yes2"));
+        Assert.False(File.Exists(Path.Combine(saveDir, "EmpireManager2.txt")));
+    }
+
+    [Fact]
+    public void ASaveHoldingAnotherTypeIsRefusedByTheBinder()
+    {
+        using (Stream f = File.Create(Path.Combine(saveDir, "EmpireManager3.txt")))
+#pragma warning disable SYSLIB0011
+            new BinaryFormatter().Serialize(f, new System.Collections.Hashtable());
+#pragma warning restore SYSLIB0011
+        Assert.Throws<SerializationException>(() => Res.Load(3));
+    }
+
+    [Fact]
+    public void MenusOpenAndCloseAndTheBackKeyClosesTheTopOne()
+    {
+        Assert.DoesNotContain("MainTutorial:", Do("back"));
+        foreach (string[] menu in new[] { new[] { "Play", "LoadMenu" }, new[] { "Credits", "CreditsMenu" }, new[] { "Help", "HelpMenu" } })
+        {
+            Assert.Contains(menu[1] + ":", Do("click " + menu[0]));
+            string back = Do("back");
+            Assert.DoesNotContain(menu[1] + ":", back);
+            Assert.Contains("MainMenu:", back);
+        }
+        Assert.Contains("NewGameMenu:", Do("click Play", "click New1"));
+        Assert.Contains("LoadMenu:", Do("back"));
+        Assert.Contains("MainMenu:", Do("click LoadBack"));
+
+        Assert.Contains("QuitMenu:", Do("back"));
+        Assert.DoesNotContain("QuitMenu:", Do("back"));
+        Assert.DoesNotContain("QuitMenu:", Do("click Quit", "click QuitNo"));
+        Assert.False(EngineHost.QuitRequested);
+        Do("click Quit", "click QuitYes");
+        Assert.True(EngineHost.QuitRequested);
+    }
+
+    [Fact]
+    public void TheSoundToggleMutesAndUnmutesAndTheNextRunRemembersIt()
+    {
+        Assert.False(AudioListener.pause);
+        Assert.Contains("[SoundOff]", Do("click SoundOn"));
+        Assert.True(AudioListener.pause);
+        Restart();
+        Assert.True(AudioListener.pause);
+        Assert.Contains("[SoundOn]", Do("click SoundOff"));
+        Assert.False(AudioListener.pause);
+        Restart();
+        Assert.False(AudioListener.pause);
+    }
+
+    [Fact]
+    public void AWonGameOpensTheVictoryScreenAndARankingWinSubmitsTheScore()
+    {
+        NewGame("Romans", "VeryHard");
+        for (int i = 0; i < 30; i++) Res.ConqueredProvincesId[i] = true;
+        Res.ConqueredProvincesId[50] = Res.ConqueredProvincesId[52] = true;
+        Res.BattleWinLost[0] = 7;
+        Res.WonderProgress = Res.WonderMax / 4;
+        string s = Do("click EndTurn");
+
+        Assert.Equal("MainMenu", Scene);
+        Assert.Contains("VictoryMenu: Won=\"Victory!\" Turn=\"1\" Difficulty=\"Ranking\"", s);
+        Assert.Contains("Lands=\"32\"", s);
+        Assert.Contains("BattlesWon=\"7\"", s);
+        Assert.Contains("Wonder=\"25 %\"", s);
+        Assert.Contains(new KeyValuePair<string, long>("emg.leaderboard", 1), Services.SubmittedScores);
+        Assert.Contains("emg.romandominion", Services.UnlockedAchievements);
+        Assert.Contains("emg.territorialvictory", Services.UnlockedAchievements);
+        Assert.Contains("MainMenu:", Do("back"));
+    }
+
+    [Fact]
+    public void AWinBelowRankingOrALossSubmitsNoScore()
+    {
+        NewGame("Gauls", "Hard");
+        Res.WonderProgress = Res.WonderMax;
+        Assert.Contains("VictoryMenu: Won=\"Victory!\"", Do("click EndTurn"));
+        Assert.Contains("emg.culturalvictory", Services.UnlockedAchievements);
+        Assert.DoesNotContain("emg.territorialvictory", Services.UnlockedAchievements);
+
+        Do("back");
+        NewGame("Gauls", "VeryHard", 2);
+        Res.ConqueredProvincesId[0] = false;
+        string s = Do("click EndTurn");
+        Assert.Contains("VictoryMenu: Lost=\"Defeat\"", s);
+        Assert.DoesNotContain("Victory!", s);
+        Assert.Empty(Services.SubmittedScores);
+    }
+
+    [Fact]
+    public void TheLanguagePopupListsTheCsvLanguagesAndChoosingOneSetsIt()
+    {
+        Assert.Contains("Language=ENGLISH {POLSKI|ENGLISH|DEUTSCH}", Do("show"));
+        Do("click Language DEUTSCH");
+        Assert.Equal("DEUTSCH", Localization.language);
+    }
+
+    [Fact]
+    public void TutorialOverlaysShowOnceOnTheirScreenAgainOnHelpAndBackClosesThem()
+    {
+        Assert.Contains("MainTutorial:", Do("show"));
+        Assert.DoesNotContain("MainTutorial:", Do("back"));
+        Restart();
+        Assert.DoesNotContain("MainTutorial:", Do("show"));
+        Assert.Contains("MainTutorial:", Do("click Help", "click Tutorial"));
+        string s = Do("back");
+        Assert.DoesNotContain("MainTutorial:", s);
+        Assert.Contains("HelpMenu:", s);
+
+        Do("back");
+        NewGame("Gauls");
+        s = Do("click HelpClose", "click City");
+        Assert.Contains("SummaryHelp:", s);
+        Assert.DoesNotContain("ManageHelp:", s);
+        Assert.Contains("ManageHelp:", Do("back", "click Manage"));
+        Assert.DoesNotContain("SummaryHelp:", Do("back", "click Summary"));
     }
 }

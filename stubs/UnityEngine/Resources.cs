@@ -6,24 +6,16 @@ namespace UnityEngine
 {
 	public static class Resources
 	{
-		// GAME_RESOURCES_DIR, else the first src/Resources found walking up from the program, then from the current folder
+		// GAME_RESOURCES_DIR, else the copy of src/Resources that the build puts beside the program, as Unity packs it
 		static string Folder()
 		{
 			string dir = Environment.GetEnvironmentVariable("GAME_RESOURCES_DIR");
-			if (!string.IsNullOrEmpty(dir)) return dir;
-			foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
-				for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
-				{
-					string p = Path.Combine(d.FullName, "src", "Resources");
-					if (Directory.Exists(p)) return p;
-				}
-			return null;
+			return string.IsNullOrEmpty(dir) ? Path.Combine(AppContext.BaseDirectory, "Resources") : dir;
 		}
 
 		public static Object Load(string path)
 		{
 			string dir = Folder();
-			if (dir == null) return null;
 			foreach (string ext in new[] { ".txt", ".bytes", ".csv" })
 			{
 				string file = Path.Combine(dir, path + ext);
