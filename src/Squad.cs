@@ -900,7 +900,7 @@ public class Squad : MonoBehaviour {
 
 			if(unitParams.armyType == UnitParams.ArmyType.Generall) {
 				foreach(Squad item in gameManager.army) {
-					if(item.armySide != armySide) {
+					if(item.armySide == armySide) {
 						item.unitParams.MaxActions--;
 						item.unitParams.ActionsLeft = item.unitParams.MaxActions;
 					}
