@@ -112,6 +112,12 @@ public static class WarScene
         B.Button("SurrenderYes", hud.confirmBox.transform, game.ExitToMapScene);
         B.Button("SurrenderNo", hud.confirmBox.transform, game.HideConfirmBox);
 
+        GameToutorial tutorial = B.Add<GameToutorial>("Tutorial");
+        tutorial.WarToutorial = B.Obj("WarHelp", tutorial.transform);
+        B.Label("WarHelpText", tutorial.WarToutorial.transform,
+            "Tutorial: place your units on the green tiles, then Start. Tap a squad, then a tile to walk or an enemy to attack.");
+        B.Button("HelpClose", tutorial.WarToutorial.transform, tutorial.OnBackButtonClick);
+
         // the summary menu, shown by ArmyLoader.ShowSummaryMenu (set here, so its summaryMenuPrefab is not needed):
         // losses by type, the result, Continue
         MapAttackMenu summary = loader.summaryMenu = B.Add<MapAttackMenu>("Summary", h, false);

@@ -15,7 +15,7 @@ public class BattleTests : GameTest
         Do("click P19");
         for (int i = 0; i < Res.toWarSceneParams.army.Length; i++)
             Res.toWarSceneParams.army[i] = i < enemy.Length ? enemy[i] : T.MaxArmyType;
-        Do("click Attack", "wait 0.1");
+        Do("click Attack", "wait 0.1", "click HelpClose");
     }
 
     /// Drops the army on the start row's columns given (the pickers take the types in turn), starts and waits out the banner.
