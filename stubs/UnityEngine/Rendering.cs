@@ -42,5 +42,5 @@ namespace UnityEngine
 		public Color color = Color.white;
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { LowerCenter }
 }
