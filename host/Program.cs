@@ -53,11 +53,10 @@ public static class Commands
                 case "click": Press(a[1], 0, a.Length > 2 ? a[2] : null); break;
                 case "hold": Press(a[1], F(a[2]), null); break;
                 case "tap": EngineHost.Tap(new Vector3(F(a[1]), F(a[2]), 0)); EngineHost.Frame(); break;
-                case "drag": EngineHost.Touches(Moved(640, 360, F(a[1]), F(a[2]))); EngineHost.Frame(); break;
-                case "pinch":
-                    float d = F(a[1]) / 2; // two fingers 200 px apart move apart by d each
-                    EngineHost.Touches(Moved(540 - d, 360, -d, 0), Moved(740 + d, 360, d, 0));
-                    EngineHost.Frame();
+                case "drag": Gesture(new Vector2(640, 360), new Vector2(F(a[1]), F(a[2]))); break;
+                case "pinch": // two fingers 200 px apart move apart by d each
+                    float d = F(a[1]) / 2;
+                    Gesture(new Vector2(540, 360), new Vector2(-d, 0), new Vector2(740, 360), new Vector2(d, 0));
                     break;
                 case "back": EngineHost.Back(); EngineHost.Frame(); EngineHost.Frame(); break; // the 2nd frame starts what it opened
                 case "wait": EngineHost.Run(F(a[1])); break;
@@ -75,9 +74,24 @@ public static class Commands
 
     static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-    static Touch Moved(float x, float y, float dx, float dy)
+    // A gesture as a phone makes it: each finger (start, move) moves over 0.3 s, then the fingers lift.
+    static void Gesture(params Vector2[] fingers)
     {
-        return new Touch { phase = TouchPhase.Moved, position = new Vector2(x, y), deltaPosition = new Vector2(dx, dy) };
+        const int steps = 9;
+        Touch[] touches = null;
+        for (int s = 1; s <= steps; s++)
+        {
+            touches = new Touch[fingers.Length / 2];
+            for (int i = 0; i < touches.Length; i++)
+            {
+                Vector2 start = fingers[2 * i], move = fingers[2 * i + 1] * (1f / steps);
+                touches[i] = new Touch { phase = TouchPhase.Moved, position = new Vector2(start.x + move.x * s, start.y + move.y * s), deltaPosition = move };
+            }
+            EngineHost.Touches(touches);
+            EngineHost.Frame();
+        }
+        EngineHost.Touches(new Touch { phase = TouchPhase.Ended, position = touches[0].position });
+        EngineHost.Frame();
     }
 
     // An NGUI click: press, (hold), release, click; then frames for what it started. `click LIST ITEM` chooses in a popup list.

@@ -66,8 +66,8 @@ public class VictoryLogic : MonoBehaviour {
             for (int i = 0; i < 7; i++) {
                 scienceLevel[i].text = Mathf.FloorToInt(gameResources.ScienceLevel[i]).ToString();
             }
-            // Progress as a share of WonderMax, clamped to 0 to 100 percent.
-            wonder.text = Mathf.Clamp(gameResources.WonderProgress * 100 / gameResources.WonderMax, 0, 100).ToString() + " %";
+            // Progress as a share of WonderMax, clamped to 0 to 100 percent (in long, so a large progress can't overflow).
+            wonder.text = (Mathf.Clamp(gameResources.WonderProgress, 0, gameResources.WonderMax) * 100L / gameResources.WonderMax).ToString() + " %";
         }
     }
 }

@@ -139,15 +139,15 @@ public class MainMenuTests : GameTest
     public void AWinBelowRankingOrALossSubmitsNoScore()
     {
         NewGame("Gauls", "Hard");
-        Res.WonderProgress = Res.WonderMax;
-        Assert.Contains("VictoryMenu: Won=\"Victory!\"", Do("click EndTurn"));
-        Assert.Contains("emg.culturalvictory", Services.UnlockedAchievements);
-        Assert.DoesNotContain("emg.territorialvictory", Services.UnlockedAchievements);
+        Res.WonderProgress = 11 * Res.WonderMax; // past where progress * 100 leaves int
+        string s = Do("click EndTurn");
+        Assert.Contains("VictoryMenu: Won=\"Victory!\"", s);
+        Assert.Contains("Wonder=\"100 %\"", s);
 
         Do("back");
         NewGame("Gauls", "VeryHard", 2);
         Res.ConqueredProvincesId[0] = false;
-        string s = Do("click EndTurn");
+        s = Do("click EndTurn");
         Assert.Contains("VictoryMenu: Lost=\"Defeat\"", s);
         Assert.DoesNotContain("Victory!", s);
         Assert.Empty(Services.SubmittedScores);

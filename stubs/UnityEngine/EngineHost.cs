@@ -135,8 +135,8 @@ namespace UnityEngine
 				Debug.LogError("Scene '" + name + "' couldn't be loaded: it is not registered");
 				return;
 			}
-			foreach (GameObject g in scene.ToArray())
-				if (!g.destroyed && g.transform.parent is null && !g.kept) Kill(g);
+			// the old scene goes as a whole: OnDisable to all its objects, then OnDestroy to all, then they are gone
+			KillGo(scene.FindAll(g => !g.destroyed && !g.dying && g.transform.parent is null && !g.kept).ToArray());
 			activeScene = name;
 			hold++;
 			try { s.build?.Invoke(); }
@@ -263,10 +263,10 @@ namespace UnityEngine
 			else o.destroyed = true;
 		}
 
-		static void KillGo(GameObject root)
+		static void KillGo(params GameObject[] roots)
 		{
 			List<GameObject> all = new List<GameObject>();
-			Tree(root, all);
+			foreach (GameObject root in roots) Tree(root, all);
 			foreach (GameObject g in all) g.dying = true;
 			foreach (GameObject g in all)
 				for (int i = 0; i < g.comps.Count; i++)
@@ -279,8 +279,9 @@ namespace UnityEngine
 				g.destroyed = true;
 				foreach (Component c in g.comps) c.destroyed = c.dying = true;
 			}
-			root.transform.Attach(null);
-			(root.prefab ? prefabs : scene).RemoveAll(g => g.destroyed);
+			foreach (GameObject root in roots) root.transform.Attach(null);
+			scene.RemoveAll(g => g.destroyed);
+			prefabs.RemoveAll(g => g.destroyed);
 		}
 
 		static void Tree(GameObject g, List<GameObject> all)

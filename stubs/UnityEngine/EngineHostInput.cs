@@ -12,7 +12,16 @@ namespace UnityEngine
 			Input.mouseUp = true;
 		}
 
-		public static void Touches(params Touch[] touches) { Input.touches = touches ?? new Touch[0]; }
+		// As Unity simulates the mouse with touches, the first finger's lift is the button's release.
+		public static void Touches(params Touch[] touches)
+		{
+			Input.touches = touches ?? new Touch[0];
+			if (Input.touches.Length > 0 && Input.touches[0].phase == TouchPhase.Ended)
+			{
+				Input.mousePosition = Input.touches[0].position;
+				Input.mouseUp = true;
+			}
+		}
 
 		public static void SetOnline(bool online)
 		{
