@@ -107,7 +107,6 @@ public static class MapScene
             if (!capital) race = x < 3 ? 0 : x < 5 ? 1 : 2;
             GameObject go = B.Obj(capital ? Races[race] : "P" + id, logic.mapFlagContainer.transform);
             go.transform.position = new Vector3(2 * x - 7, 2 * y - 3, 0);
-            go.AddComponent<BoxCollider2D>().size = new Vector2(1.8f, 1.8f);
             MapElement e = capital ? go.AddComponent<MapElementCapitol>() : go.AddComponent<MapElement>();
             if (!capital) e.ElementId = id++;
             e.race = (ArmySettings.Race)race;
@@ -115,8 +114,11 @@ public static class MapScene
             e.connections = new List<MapElement>();
             e.customFlag = RaceSprite("flag", go.transform, "flag_");
             e.conqueredSprite = B.Add<UISprite>("land", go.transform).gameObject;
-            e.attackSprite = B.Add<UISprite>("swords", go.transform).gameObject;
-            EventDelegate.Add(go.AddComponent<UIButton>().onClick, e.AttackProvince);
+            // the attack sprite, shown while the province can be attacked, is what the player touches
+            e.attackSprite = B.Button(go.name, go.transform, e.AttackProvince).gameObject;
+            e.attackSprite.AddComponent<UISprite>();
+            e.attackSprite.transform.localPosition = Vector3.zero;
+            e.attackSprite.AddComponent<BoxCollider2D>().size = new Vector2(1.8f, 1.8f);
             if (capital)
             {
                 MapElementCapitol cap = (MapElementCapitol)e;

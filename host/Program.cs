@@ -99,6 +99,9 @@ public static class Commands
     {
         GameObject go = GameObject.Find(name);
         if (go == null) { Console.WriteLine("no active object " + name); return; }
+        // of several active objects of that name (a province and its attack sprite), the one that takes clicks
+        go = EngineHost.SceneObjects().Find(g => g.name == name && g.activeInHierarchy
+            && (g.GetComponent<UIButton>() != null || g.GetComponent<UIToggle>() != null || g.GetComponent<UIPopupList>() != null)) ?? go;
         UIPopupList list = go.GetComponent<UIPopupList>();
         if (list != null && item != null) { list.value = item; EngineHost.Frame(); return; }
         if (go.GetComponent<UIButton>() == null && go.GetComponent<UIToggle>() == null) { Console.WriteLine(name + " is no button"); return; }

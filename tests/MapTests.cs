@@ -68,7 +68,9 @@ public class MapTests : GameTest
     {
         NewGame();
         Res.Gold = 2000;
-        string screen = Do("click P19");
+        // only a province that can be attacked takes a click or a tap: not the own capital, not a far one
+        Assert.DoesNotContain("ProvinceMenu", Do("click Gaul", "click P1", "tap 1 3", "tap -7 -3"));
+        string screen = Do("tap 1 1"); // P19
         Assert.Contains("BribeCost=\"1000\"", screen);
         Assert.DoesNotContain("EnemyFootmen", screen);
         screen = Do("click Spy");
