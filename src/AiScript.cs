@@ -129,8 +129,9 @@ public class AiScript : MonoBehaviour {
             yield return null;
         }
 
-        // Runs after the loop: it clears the tiles, shows the end-turn button again and, if the
-        // player has units left, plays the banner for the player's turn.
+        // Runs after the loop: it clears the tiles, shows the end-turn button again only while the
+        // battle goes on (it stays hidden once the battle is over) and, if the player has units
+        // left, plays the banner for the player's turn.
         game.ClearTiles();
 
         HUD_Control.Instance.btnEndTurn.SetActive(GameSettings.inBattle);

@@ -1,8 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// Places both armies on their start tiles and counts units per type at start and at the end. The
-/// difference between the two counts gives the losses shown in the battle summary.
+/// Places the enemy army on its start tiles (GameSettings calls LoadUnits(false); the player's army
+/// enters only through placement, ArmyPickFrame calling createUnitAtTile and removeUnitAtTile) and
+/// counts units per type at start and at the end. The difference between the two counts gives the
+/// losses shown in the battle summary.
 /// </summary>
 public class ArmyLoader : MonoBehaviour {
     public ArmySettings armySettings;

@@ -6,11 +6,9 @@ using System.Text;
 /// bytes, on the parser's separators.
 /// </summary>
 public class GamblingMessage {
-	public string message;
 	public string[][][] lines;
 
 	public GamblingMessage(string input) {
-		message = input;
 		string[] line = { Encoding.UTF8.GetString(new byte[] {124, 45}) };
 		string[] chanel = { Encoding.UTF8.GetString(new byte[] {124, 58}) };
 		string[] bytes = { Encoding.UTF8.GetString(new byte[] {124, 95, 39}) };

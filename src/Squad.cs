@@ -83,8 +83,9 @@ public class Squad : MonoBehaviour {
 			units_ = GetComponentsInChildren<UnitAnimations>();
 		}
 		
-		// Puts the squad on its starting tile in the tile's occupancy record, which the
-		// pathfinding reads through PathNode.UnitOnTileId.
+		// Puts the squad on its starting tile in the tile's occupancy record (unitOnTile, which
+		// the pathfinding reads through PathNode.Invalid); setUnitOnTile also writes
+		// PathNode.UnitOnTileId: 0 player, 1 other side, -1 none.
 		if(lastTile_ == null || currentTile_ == null) {
 			lastTile_ = currentTile_ = walkTile_;
 			lastTile_.setUnitOnTile(this.gameObject);

@@ -1,4 +1,4 @@
-// Stand-in for the Flurry analytics plug-in (namespace Analytics): keeps the session key and each event with its parameters.
+// Stand-in for the Flurry analytics plug-in (namespace Analytics): keeps each event with its parameters.
 using System.Collections.Generic;
 
 namespace Analytics
@@ -17,17 +17,14 @@ namespace Analytics
 
 		public IReadOnlyList<KeyValuePair<string, Dictionary<string, string>>> Events { get { return events; } }
 
-		// The key of the session on a phone (the Android one), null before StartSession.
-		public string SessionKey { get; private set; }
-
 		// The stand-in writes no log of its own.
 		public void SetLogLevel(LogLevel level)
 		{
 		}
 
+		// The stand-in keeps no session.
 		public void StartSession(string iosApiKey, string androidApiKey)
 		{
-			SessionKey = androidApiKey;
 		}
 
 		public void LogEvent(string eventName, Dictionary<string, string> parameters)

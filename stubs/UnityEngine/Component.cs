@@ -1,6 +1,5 @@
 // Stand-in for Unity's engine (UnityEngine): Component, Behaviour, MonoBehaviour, coroutines and Invoke.
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -37,14 +36,13 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			Coroutine co = new Coroutine { owner = this };
+			Coroutine co = new Coroutine { owner = this, routine = routine };
 			if (!gameObject.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
 				co.done = true;
 				return co;
 			}
-			co.stack.Push(routine);
 			EngineHost.Step(co);
 			if (!co.done) EngineHost.routines.Add(co);
 			return co;
@@ -67,10 +65,9 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+		internal IEnumerator routine;
 		internal bool done;
 		internal int frame;        // not before this frame
 		internal float until;      // nor before this game time
-		internal Coroutine waitFor;
 	}
 }

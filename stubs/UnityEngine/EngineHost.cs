@@ -1,6 +1,5 @@
 // Stand-in for Unity's engine (UnityEngine): the player loop the host drives - objects, messages, frames, scene loads.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -61,7 +60,7 @@ namespace UnityEngine
 			{
 				Coroutine co = routines[i];
 				if (co.owner.destroyed) co.done = true;
-				else if (!co.done && co.frame <= frame && Time.time + Eps >= co.until && (co.waitFor == null || co.waitFor.done)) Step(co);
+				else if (!co.done && co.frame <= frame && Time.time + Eps >= co.until) Step(co);
 			}
 			routines.RemoveAll(c => c.done);
 			for (int i = 0; i < invokes.Count; i++)
@@ -218,27 +217,15 @@ namespace UnityEngine
 			catch (Exception e) { Debug.LogError(e); }
 		}
 
+		// the scripts yield only null (next frame) and WaitForSeconds
 		internal static void Step(Coroutine co)
 		{
-			while (true)
-			{
-				IEnumerator e = co.stack.Peek();
-				bool more;
-				try { more = e.MoveNext(); }
-				catch (Exception ex) { Debug.LogError(ex); co.done = true; return; }
-				if (!more)
-				{
-					co.stack.Pop();
-					if (co.stack.Count == 0) { co.done = true; return; }
-					continue;
-				}
-				object y = e.Current;
-				if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
-				co.frame = frame + 1;
-				co.until = y is WaitForSeconds w ? Time.time + w.seconds : 0;
-				co.waitFor = y as Coroutine;
-				return;
-			}
+			bool more;
+			try { more = co.routine.MoveNext(); }
+			catch (Exception ex) { Debug.LogError(ex); co.done = true; return; }
+			if (!more) { co.done = true; return; }
+			co.frame = frame + 1;
+			co.until = co.routine.Current is WaitForSeconds w ? Time.time + w.seconds : 0;
 		}
 
 		// --- destruction: OnDisable then OnDestroy (to those that were awake), then gone ---

@@ -4,13 +4,12 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
 	public partial class Object
 	{
-		public static Object Instantiate(Object original) => Clone(original, null, default);
+		// also serves the scripts' Instantiate(Object) calls, with T = Object
 		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, default);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, position, rotation);
 
@@ -34,7 +33,7 @@ namespace UnityEngine
 				root.transform.position = position ?? src.transform.position;
 				root.transform.rotation = position.HasValue ? rotation : src.transform.rotation;
 				foreach (KeyValuePair<object, object> pair in new List<KeyValuePair<object, object>>(map))
-					if (pair.Key is Component c && !(c is Transform)) CopyFields(c, pair.Value, map, 0);
+					if (pair.Key is Component c && !(c is Transform)) CopyFields(c, pair.Value, map);
 			}
 			finally { EngineHost.hold--; }
 			if (EngineHost.hold == 0) foreach (GameObject g in made) EngineHost.SyncGo(g);
@@ -85,42 +84,38 @@ namespace UnityEngine
 		static bool Storable(Type t)
 		{
 			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
-			if (typeof(Delegate).IsAssignableFrom(t)) return Mine(t); // as NGUI's EventDelegate keeps target + method
 			Type e = t.IsArray && t.GetArrayRank() == 1 ? t.GetElementType() : IsList(t) ? t.GetGenericArguments()[0] : null;
 			if (e != null) return !e.IsArray && !IsList(e) && Storable(e);
-			if (t.IsValueType) return t.Namespace == "UnityEngine" || Mine(t) && t.IsSerializable;
-			return t.IsClass && !t.IsAbstract && Mine(t) && t.IsSerializable;
+			if (t.IsValueType) return t.Namespace == "UnityEngine";
+			return t.IsClass && !t.IsAbstract && Mine(t) && t.IsDefined(typeof(SerializableAttribute), false);
 		}
 
-		static void CopyFields(object from, object to, Dictionary<object, object> map, int depth)
+		static void CopyFields(object from, object to, Dictionary<object, object> map)
 		{
 			foreach (FieldInfo f in Fields(to.GetType()))
-				f.SetValue(to, Copy(f.GetValue(from), f.FieldType, map, depth));
+				f.SetValue(to, Copy(f.GetValue(from), f.FieldType, map));
 		}
 
-		static object Copy(object v, Type type, Dictionary<object, object> map, int depth)
+		static object Copy(object v, Type type, Dictionary<object, object> map)
 		{
 			if (v == null || v is string || type.IsValueType) return v;
 			if (v is Object) return map.TryGetValue(v, out object m) ? m : v;
-			if (v is Delegate d) return d.Target != null && map.TryGetValue(d.Target, out object t) ? Delegate.CreateDelegate(d.GetType(), t, d.Method) : v;
 			if (v is Array a)
 			{
 				Type e = type.GetElementType();
 				Array r = Array.CreateInstance(e, a.Length);
-				for (int i = 0; i < a.Length; i++) r.SetValue(Copy(a.GetValue(i), e, map, depth), i);
+				for (int i = 0; i < a.Length; i++) r.SetValue(Copy(a.GetValue(i), e, map), i);
 				return r;
 			}
 			if (v is IList l)
 			{
 				Type e = type.GetGenericArguments()[0];
 				IList r = (IList)Activator.CreateInstance(type);
-				foreach (object x in l) r.Add(Copy(x, e, map, depth));
+				foreach (object x in l) r.Add(Copy(x, e, map));
 				return r;
 			}
-			if (depth >= 10) return null; // Unity's depth limit for nested serializable classes
-			object n = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
-				? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
-			CopyFields(v, n, map, depth + 1);
+			object n = Activator.CreateInstance(type, true); // a [Serializable] class: a deep copy
+			CopyFields(v, n, map);
 			return n;
 		}
 	}

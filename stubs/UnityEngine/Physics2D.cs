@@ -5,7 +5,6 @@ namespace UnityEngine
 
 	public class BoxCollider2D : Collider2D
 	{
-		public Vector2 offset;
 		public Vector2 size = new Vector2(1, 1);
 	}
 
@@ -31,8 +30,7 @@ namespace UnityEngine
 				if (!box.enabled || (layerMask & (1 << box.gameObject.layer)) == 0) continue;
 				Vector3 pos = box.transform.position, s = box.transform.lossyScale;
 				float hw = System.Math.Abs(box.size.x * s.x) / 2, hh = System.Math.Abs(box.size.y * s.y) / 2;
-				float cx = pos.x + box.offset.x * s.x, cy = pos.y + box.offset.y * s.y;
-				if (System.Math.Abs(origin.x - cx) > hw || System.Math.Abs(origin.y - cy) > hh) continue;
+				if (System.Math.Abs(origin.x - pos.x) > hw || System.Math.Abs(origin.y - pos.y) > hh) continue;
 				if (hit.collider == null || pos.z < hit.collider.transform.position.z) hit.collider = box;
 			}
 			return hit;

@@ -1,6 +1,4 @@
 // Stand-in for Unity's engine (UnityEngine): renderers and art assets that only hold data.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
 	public class Sprite : Object { }
@@ -10,16 +8,14 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Color color = Color.white;
-		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-		public void SetFloat(string name, float value) { floats[name] = value; }
+		// shader values draw nothing here, so none is kept
+		public void SetFloat(string name, float value) { }
 	}
 
 	public class TextAsset : Object
 	{
 		public byte[] bytes { get; }
 		public string text { get; }
-		public TextAsset() : this("") { }
-		public TextAsset(string text) { this.text = text; bytes = System.Text.Encoding.UTF8.GetBytes(text); }
 		public TextAsset(byte[] bytes)
 		{
 			this.bytes = bytes;

@@ -6,16 +6,10 @@ namespace UnityEngine
 {
 	public static class Resources
 	{
-		// GAME_RESOURCES_DIR, else the copy of src/Resources that the build puts beside the program, as Unity packs it
-		static string Folder()
-		{
-			string dir = Environment.GetEnvironmentVariable("GAME_RESOURCES_DIR");
-			return string.IsNullOrEmpty(dir) ? Path.Combine(AppContext.BaseDirectory, "Resources") : dir;
-		}
-
 		public static Object Load(string path)
 		{
-			string dir = Folder();
+			// the copy of src/Resources that the build puts beside the program, as Unity packs it
+			string dir = Path.Combine(AppContext.BaseDirectory, "Resources");
 			foreach (string ext in new[] { ".txt", ".bytes", ".csv" })
 			{
 				string file = Path.Combine(dir, path + ext);
