@@ -74,7 +74,7 @@ public static class CityScene
             s.progressLabel = B.Label(f + "PerTurn", s.transform);
             B.Button(f + "Info", s.transform, s.ShowInfoPresed);
             s.infoTable = B.Obj(f + "InfoPanel", s.transform);
-            B.Label(f + "InfoText", s.infoTable.transform, "Scientists in " + f + " raise its level; each level halves the pace.");
+            B.Text(f + "InfoText", s.infoTable.transform, "ScienceInfo");
             B.Button(f + "Close", s.infoTable.transform, s.CloseInfoPresed);
         }
 
@@ -100,7 +100,7 @@ public static class CityScene
         for (int i = 0; i < Tabs.Length; i++)
         {
             help[i] = B.Obj(Tabs[i] + "Help", tut.transform);
-            B.Label(Tabs[i] + "HelpText", help[i].transform, Hints[i]);
+            B.Text(Tabs[i] + "HelpText", help[i].transform, Tabs[i] + "Tutorial");
             B.Button(Tabs[i] + "HelpClose", help[i].transform, tut.OnBackButtonClick);
         }
         tut.SummaryScreen = screens[0]; tut.SummaryToutorial = help[0];
@@ -110,13 +110,6 @@ public static class CityScene
         tut.WondereScreen = screens[4]; tut.WonderToutorial = help[4];
         B.Button("Help", tabs, tut.OnHelpClik);
     }
-
-    static readonly string[] Hints = {
-        "Your capital: income, upkeep and people. Balances are per year.",
-        "Hold + or - to move farmers into mines or science, and to recruit or dismiss units (10 at most).",
-        "Send idle scientists to a field; its level rises each year.",
-        "Bet gold on a horse, then race: first pays 3x, second 1.5x, third 0.5x.",
-        "Set gold aside and build: finishing the wonder wins the game." };
 
     // four lanes: horses are made before the Gambling object, so their animations wake first
     static void BuildRace(Transform screen)
@@ -159,7 +152,7 @@ public static class CityScene
         g.betLabel = B.Label("YourStake", g.obstawiles.transform);
         g.betFace = Sprite("BetHorse", g.obstawiles.transform, true);
         g.betColor = Sprite("BetColours", g.obstawiles.transform, true);
-        g.winLabel2 = B.Label("WonText", g.transform, "You won:");
+        g.winLabel2 = B.Text("WonText", g.transform, "YouWon");
         g.winLabel = B.Label("Won", g.transform);
 
         // each place is captioned with its horse's sprite name, so the printed screen tells who placed where
@@ -189,9 +182,7 @@ public static class CityScene
     // a race-coloured UISprite; horses use one sprite name per lane ("horse1".."horse4")
     static CustomRaceSprite Sprite(string name, Transform parent, bool horse = false)
     {
-        CustomRaceSprite c = B.Add<UISprite>(name, parent).gameObject.AddComponent<CustomRaceSprite>();
-        if (horse) { c.manualSet = true; c.spriteNameRace = new[] { "horse1", "horse2", "horse3", "horse4" }; }
-        return c;
+        return horse ? B.RaceSprite(name, parent, new[] { "horse1", "horse2", "horse3", "horse4" }, true) : B.RaceSprite(name, parent);
     }
 
     // a +/- row: value label, the two hold-to-repeat buttons and a two-part bar (army rows have none)
@@ -216,8 +207,8 @@ public static class CityScene
 
     static void Fill(string name, Transform parent, V value, bool signed = false, bool cost = false)
     {
-        CitySceneFillLabel f = B.Label(name, parent).gameObject.AddComponent<CitySceneFillLabel>();
-        f.value = value; f.color = signed; f.showNegative = cost;
+        CitySceneFillLabel f = B.Fill(name, parent, value);
+        f.color = signed; f.showNegative = cost;
     }
 
     static void Res(string name, Transform parent, V value, V total)

@@ -5,8 +5,6 @@ using B = global::Build;
 // and the menus MainMenuScript switches between.
 public static class MainMenuScene
 {
-    static GameObject gamePrefab; // kept across loads, made again after EngineHost.Reset
-
     public static void Build()
     {
         GameObject waiting = Services();
@@ -16,8 +14,7 @@ public static class MainMenuScene
         cam.AddComponent<UICamera>();
 
         MainMenuScript menu = B.Add<MainMenuScript>("MainMenuScript");
-        if (!gamePrefab) gamePrefab = EngineHost.Prefab("Game_Resources", root => root.AddComponent<Game_Resources>());
-        menu.gamePrefab = gamePrefab;
+        menu.gamePrefab = B.GamePrefab();
         menu.waitingScreen = waiting;
         Transform ui = B.Obj("UI Root").transform;
 
@@ -58,22 +55,22 @@ public static class MainMenuScene
             EventDelegate.Add(B.Button(level.Method.Name, difficulty, level).onClick, first.HideDifficult);
 
         Transform credits = Panel("CreditsMenu", ui, out menu.creditsMenu);
-        B.Label("Text", credits, "Credits: the game's authors.");
+        B.Text("Text", credits, "Credits");
         Button("CreditsBack", credits, menu.BackClick);
 
         Transform tutorial = Tutorial();
         Transform help = Panel("HelpMenu", ui, out menu.helpMenu);
-        B.Label("Text", help, "Conquer the provinces on the map, run your capital and win the battles.");
+        B.Text("Text", help, "HowToPlay");
         Button("Tutorial", help, tutorial.GetComponent<GameToutorial>().OnHelpClik);
         Button("HelpBack", help, menu.BackClick);
 
         Transform quit = Panel("QuitMenu", ui, out menu.QuitMenu);
-        B.Label("Text", quit, "Quit the game?");
+        B.Text("Text", quit, "QuitQuestion");
         Button("QuitYes", quit, menu.ExitGame);
         Button("QuitNo", quit, menu.BackClick);
 
         Transform ads = Panel("AdsMenu", ui, out menu.AdsMenu);
-        B.Label("Text", ads, "Watch an ad or buy No Ads.");
+        B.Text("Text", ads, "AdsOffer");
         Button("WatchAd", ads, menu.onShowAdsClick);
         Button("BuyNoAds", ads, menu.onNoAdsClick);
         Button("AdsBack", ads, menu.BackClick);
@@ -101,16 +98,16 @@ public static class MainMenuScene
         // The popups ride on IAPurchase's kept object; active until MainMenuScript.Start hides them (Instance finds active ones).
         Transform iap = B.Add<IAPurchase>("IAPurchase").transform;
         NoAdsMenu noAds = B.Add<NoAdsMenu>("NoAdsMenu", iap);
-        B.Label("Text", noAds.transform, "Watch an ad for a break from ads, or buy No Ads.");
+        B.Text("Text", noAds.transform, "NoAdsOffer");
         Button("NoAdsWatch", noAds.transform, noAds.OnWatchAddClick);
         Button("NoAdsBuy", noAds.transform, noAds.OnNoAdsClick);
         Button("NoAdsClose", noAds.transform, noAds.OnCloseClick);
         NoInternetMenu noInternet = B.Add<NoInternetMenu>("NoInternetMenu", iap);
-        B.Label("Text", noInternet.transform, "No internet connection.");
+        B.Text("Text", noInternet.transform, "NoInternet");
         Button("NoInternetClose", noInternet.transform, noInternet.OnCloseClick);
         GameObject waiting = B.Obj("WaitingScreen", iap);
         waiting.AddComponent<WaitingScreen>();
-        B.Label("Text", waiting.transform, "Please wait...");
+        B.Text("Text", waiting.transform, "PleaseWait");
         return waiting;
     }
 
@@ -119,7 +116,7 @@ public static class MainMenuScene
         GameToutorial tutorial = B.Add<GameToutorial>("GameToutorial");
         Transform main = B.Obj("MainTutorial", tutorial.transform).transform;
         tutorial.MainToutorial = main.gameObject;
-        B.Label("Text", main, "Tutorial: Play opens the saves; pick an empty slot, a race and a difficulty to start.");
+        B.Text("Text", main, "MainTutorial");
         Button("TutorialClose", main, tutorial.OnBackButtonClick);
         return tutorial.transform;
     }
@@ -139,7 +136,7 @@ public static class MainMenuScene
         Button("Delete" + id, filled, save.showDeleteSaveClick);
         save.generalFace = new[] { Face(filled), Face(empty) };
         Transform confirm = Panel("ConfirmDelete" + id, save.transform, out save.deleteElement);
-        B.Label("Text", confirm, "Delete this save?");
+        B.Text("Text", confirm, "DeleteSave");
         Button("Yes" + id, confirm, save.deleteSaveClick);
         Button("No" + id, confirm, save.hideDeleteSaveClick);
     }
@@ -147,11 +144,8 @@ public static class MainMenuScene
     // A general's portrait, one sprite name per race (ArmySettings.Race order).
     static CustomRaceSprite Face(Transform parent)
     {
-        CustomRaceSprite face = B.Add<UISprite>("General", parent).gameObject.AddComponent<CustomRaceSprite>();
-        face.manualSet = true;
         string[] names = CustomRaceSprite.portraitNames;
-        face.spriteNameRace = new[] { names[3], names[7], names[11] };
-        return face;
+        return B.RaceSprite("General", parent, new[] { names[3], names[7], names[11] }, true);
     }
 
     static MainMenuChooseRace RaceCard(ArmySettings.Race race, Transform parent, MainMenuScript menu, GameObject difficulty, GameObject dim)
@@ -180,8 +174,8 @@ public static class MainMenuScene
         victory.sound = v.gameObject.AddComponent<AudioSource>();
         victory.win = B.Silence();
         victory.lost = B.Silence();
-        victory.WIN = B.Label("Won", v, "Victory!").gameObject;
-        victory.LOST = B.Label("Lost", v, "Defeat").gameObject;
+        victory.WIN = B.Text("Won", v, "Victory").gameObject;
+        victory.LOST = B.Text("Lost", v, "Defeat").gameObject;
         victory.turn = B.Label("Turn", v);
         victory.difficult = B.Label("Difficulty", v);
         victory.population = B.Label("Population", v);

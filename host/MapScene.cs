@@ -9,7 +9,6 @@ public static class MapScene
 {
     static readonly string[] Races = { "Egypt", "Gaul", "Rome" };   // ArmySettings.Race order
     static readonly int[] CapitalCells = { 8, 28, 7 };                // cell = row * 8 + column, per race
-    static GameObject gamePrefab; // kept across loads, made again after EngineHost.Reset
 
     public static void Build()
     {
@@ -20,8 +19,7 @@ public static class MapScene
         cam.gameObject.AddComponent<UICamera>().eventType = UICamera.EventType.UI_2D; // NGUI clicks hit the BoxCollider2Ds
 
         MapSceneLogic logic = B.Add<MapSceneLogic>("MapSceneLogic");
-        if (!gamePrefab) gamePrefab = EngineHost.Prefab("Game_Resources", root => root.AddComponent<Game_Resources>());
-        logic.GameResources = gamePrefab;
+        logic.GameResources = B.GamePrefab();
         logic.scrollView = B.Add<UIPanel>("MapView");
         logic.backgroundSizeSprite = B.Add<UI2DSprite>("MapBackground", logic.scrollView.transform);
         logic.backgroundSizeSprite.sprite2D = B.Blank();
@@ -61,14 +59,13 @@ public static class MapScene
 
         GameToutorial tutorial = B.Add<GameToutorial>("Tutorial");
         tutorial.MapToutorial = B.Obj("MapHelp", tutorial.transform);
-        B.Label("MapHelpText", tutorial.MapToutorial.transform,
-            "Click a province to spy on, bribe or attack it; End Turn collects taxes and food.");
+        B.Text("MapHelpText", tutorial.MapToutorial.transform, "MapTutorial");
         B.Button("HelpClose", tutorial.MapToutorial.transform, tutorial.OnBackButtonClick);
         B.Button("Help", hud, tutorial.OnHelpClik);
 
         // boxes the scripts open
         logic.confirmBox = B.Obj("ConfirmExit", null, false);
-        B.Label("ConfirmText", logic.confirmBox.transform, "Save and return to the main menu?");
+        B.Text("ConfirmText", logic.confirmBox.transform, "SaveAndExit");
         B.Button("ExitYes", logic.confirmBox.transform, logic.backToMainMenu);
         B.Button("ExitNo", logic.confirmBox.transform, logic.HideConfirmBox);
 
@@ -112,7 +109,7 @@ public static class MapScene
             e.race = (ArmySettings.Race)race;
             e.popupMenu = popup;
             e.connections = new List<MapElement>();
-            e.customFlag = RaceSprite("flag", go.transform, "flag_");
+            e.customFlag = B.RaceSprite("flag", go.transform, PerRace("flag_"));
             e.conqueredSprite = B.Add<UISprite>("land", go.transform).gameObject;
             // the attack sprite, shown while the province can be attacked, is what the player touches
             e.attackSprite = B.Button(go.name, go.transform, e.AttackProvince).gameObject;
@@ -123,7 +120,7 @@ public static class MapScene
             {
                 MapElementCapitol cap = (MapElementCapitol)e;
                 cap.lightMap = B.Obj("light", go.transform);
-                cap.conqueredCustomRaceSprite = RaceSprite("city", go.transform, "city_");
+                cap.conqueredCustomRaceSprite = B.RaceSprite("city", go.transform, PerRace("city_"));
                 cap.spriteFigureName = "flag_player";
                 cap.capitolButton = B.Button(go.name + "City", go.transform, logic.CapitolButton);
             }
@@ -132,7 +129,7 @@ public static class MapScene
             if (y > 0) Link(e, cells[c - 8]);
         }
 
-        logic.attackFugure = RaceSprite("EnemyFigure", null, "army_").gameObject;
+        logic.attackFugure = B.RaceSprite("EnemyFigure", null, PerRace("army_")).gameObject;
         logic.attackFugure.SetActive(false);
     }
 
@@ -144,17 +141,13 @@ public static class MapScene
 
     static void FillLabel(string name, Transform parent, Game_Resources.GetValueEnum value)
     {
-        CitySceneFillLabel fill = B.Label(name, parent).gameObject.AddComponent<CitySceneFillLabel>();
-        fill.value = value;
-        fill.pre_text = name + ": ";
+        B.Fill(name, parent, value).pre_text = name + ": ";
     }
 
-    // a UISprite whose name follows the race: prefix + race, or names given per race
-    static CustomRaceSprite RaceSprite(string name, Transform parent, string prefix, string[] perRace = null)
+    // sprite names per race: prefix + race
+    static string[] PerRace(string prefix)
     {
-        CustomRaceSprite sprite = B.Add<UISprite>(name, parent).gameObject.AddComponent<CustomRaceSprite>();
-        sprite.spriteNameRace = perRace ?? System.Array.ConvertAll(Races, r => prefix + r.ToLower());
-        return sprite;
+        return System.Array.ConvertAll(Races, r => prefix + r.ToLower());
     }
 
     // The province popup (spy, bribe, attack, close; its army view hides once the turn's attack is used) or the
@@ -165,11 +158,11 @@ public static class MapScene
         Transform root = menu.transform, view = root;
         string p = defence ? "Def" : "";
         if (defence)
-            B.Label("DefenceTitle", root, "Enemy troops are attacking your province!");
+            B.Text("DefenceTitle", root, "EnemyAttacks");
         else
         {
             view = (menu.armyView = B.Obj("ArmyView", root)).transform;
-            menu.attackLimit = B.Label("AttackLimit", root, "You have already attacked this turn.").gameObject;
+            menu.attackLimit = B.Text("AttackLimit", root, "AttackLimit").gameObject;
             B.Button("Close", root, menu.closeMenu);
         }
         menu.footman = B.Label(p + "YourFootmen", view);
@@ -182,9 +175,9 @@ public static class MapScene
         for (int t = 0; t < 3; t++)
         {
             string[] n = CustomRaceSprite.portraitNames;
-            menu.EnemySprites[t] = RaceSprite(p + "EnemyPortrait" + t, view, null, new[] { n[t], n[t + 4], n[t + 8] });
+            menu.EnemySprites[t] = B.RaceSprite(p + "EnemyPortrait" + t, view, new[] { n[t], n[t + 4], n[t + 8] });
         }
-        menu.spytext = B.Label(p + "SpyText", view, "Send a spy to count the enemy.");
+        menu.spytext = B.Text(p + "SpyText", view, "SpyText");
         menu.spyCostValue = B.Label(p + "SpyCost", view);
         menu.bribeCost = B.Label(p + "BribeCost", view);
         menu.spybutton = B.Button(p + "Spy", view, menu.sendSpyButton);

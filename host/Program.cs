@@ -103,7 +103,13 @@ public static class Commands
         go = EngineHost.SceneObjects().Find(g => g.name == name && g.activeInHierarchy
             && (g.GetComponent<UIButton>() != null || g.GetComponent<UIToggle>() != null || g.GetComponent<UIPopupList>() != null)) ?? go;
         UIPopupList list = go.GetComponent<UIPopupList>();
-        if (list != null && item != null) { list.value = item; EngineHost.Frame(); return; }
+        if (list != null && item != null)
+        {
+            if (!list.items.Contains(item)) { Console.WriteLine(item + " is not in " + name); return; }
+            list.value = item;
+            EngineHost.Frame();
+            return;
+        }
         if (go.GetComponent<UIButton>() == null && go.GetComponent<UIToggle>() == null) { Console.WriteLine(name + " is no button"); return; }
         go.SendMessage("OnPress", true);
         if (seconds > 0) EngineHost.Run(seconds);

@@ -102,20 +102,19 @@ public static class WarScene
         hud.btnBack = B.Button("Surrender", h, game.ShowConfirmBox).gameObject;
         hud.szarfa = B.Add<Szarfa>("TurnBanner", h);
         hud.szarfa.lifeTime = 1.5f;
-        hud.szarfa.playerBanner = B.Label("YourTurn", hud.szarfa.transform, "Your turn").gameObject;
-        hud.szarfa.enemyBanner = B.Label("EnemyTurn", hud.szarfa.transform, "Enemy turn").gameObject;
+        hud.szarfa.playerBanner = B.Text("YourTurn", hud.szarfa.transform, "YourTurn").gameObject;
+        hud.szarfa.enemyBanner = B.Text("EnemyTurn", hud.szarfa.transform, "EnemyTurn").gameObject;
         hud.statsBox = B.Add<StatsBoxManager>("StatsBox", h).gameObject;
         B.Add<UISprite>("Portrait", hud.statsBox.transform).gameObject.AddComponent<Portraits>();
         for (int i = 1; i <= 3; i++) B.Add<UISprite>("Life" + i, hud.statsBox.transform).gameObject.AddComponent<Lives>();
         hud.confirmBox = B.Obj("ConfirmBox", h, false);
-        B.Label("ConfirmText", hud.confirmBox.transform, "Surrender? The province and the army are lost.");
+        B.Text("ConfirmText", hud.confirmBox.transform, "SurrenderQuestion");
         B.Button("SurrenderYes", hud.confirmBox.transform, game.ExitToMapScene);
         B.Button("SurrenderNo", hud.confirmBox.transform, game.HideConfirmBox);
 
         GameToutorial tutorial = B.Add<GameToutorial>("Tutorial");
         tutorial.WarToutorial = B.Obj("WarHelp", tutorial.transform);
-        B.Label("WarHelpText", tutorial.WarToutorial.transform,
-            "Tutorial: place your units on the green tiles, then Start. Tap a squad, then a tile to walk or an enemy to attack.");
+        B.Text("WarHelpText", tutorial.WarToutorial.transform, "WarTutorial");
         B.Button("HelpClose", tutorial.WarToutorial.transform, tutorial.OnBackButtonClick);
 
         // the summary menu, shown by ArmyLoader.ShowSummaryMenu (set here, so its summaryMenuPrefab is not needed):
@@ -123,8 +122,8 @@ public static class WarScene
         MapAttackMenu summary = loader.summaryMenu = B.Add<MapAttackMenu>("Summary", h, false);
         hud.summaryMenu = summary.gameObject;
         Transform s = summary.transform;
-        hud.winTxt = B.Label("Victory", s, "Victory! The province is yours.");
-        hud.loseTxt = B.Label("Defeat", s, "Defeat! The army is lost.");
+        hud.winTxt = B.Text("Victory", s, "BattleWon");
+        hud.loseTxt = B.Text("Defeat", s, "BattleLost");
         summary.footman = B.Label("LostFootmen", s);
         summary.archer = B.Label("LostArchers", s);
         summary.horseman = B.Label("LostHorsemen", s);
