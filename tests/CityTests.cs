@@ -123,7 +123,7 @@ public class CityTests : GameTest
         Res.WonderProgress = Res.WonderMax - 2;
         Do("click Spend+", "click BuildWonder");
         Assert.Equal("MainMenu", Scene);
-        Assert.Contains("emg.culturalvictory", SA_Singleton<UM_GameServiceManager>.Instance.UnlockedAchievements);
+        Assert.Contains("emg.culturalvictory", Services.UnlockedAchievements);
     }
 
     [Fact]

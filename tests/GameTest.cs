@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -24,8 +23,6 @@ public abstract class GameTest : IDisposable
     {
         EngineHost.Reset();
         EngineHost.SetOnline(true);
-        // Analytics.MonoSingleton refuses to come back once destroyed, for the rest of the process.
-        typeof(Analytics.MonoSingleton<Analytics.Flurry>).GetField("s_IsDestroyed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         Scenes.RegisterAll();
         EngineHost.LoadNow("MainMenu");
         EngineHost.Run(0.1f);
@@ -49,6 +46,8 @@ public abstract class GameTest : IDisposable
     protected static string Scene { get { return SceneManager.GetActiveScene().name; } }
 
     protected static Game_Resources Res { get { return Game_Resources.FindGameResources(); } }
+
+    protected static UM_GameServiceManager Services { get { return SA_Singleton<UM_GameServiceManager>.Instance; } }
 
     public void Dispose()
     {

@@ -8,13 +8,20 @@ using Xunit;
 
 public class MainMenuTests : GameTest
 {
-    static UM_GameServiceManager Services { get { return SA_Singleton<UM_GameServiceManager>.Instance; } }
+    // A slot's save file as its SaveElement on the load menu names it; read while the main menu is up.
+    string SaveFile(int slot)
+    {
+        SaveElement save = Object.FindObjectOfType<MainMenuScript>().LoadMenu.GetComponentsInChildren<SaveElement>(true).First(e => e.saveId == slot);
+        return Path.Combine(saveDir, save.saveName + save.saveId + ".txt");
+    }
 
     [Fact]
     public void NewGameOpensTheMapWithAFreshEmpireOfTheChosenRace()
     {
+        string save = SaveFile(2);
         NewGame("Romans");
         Res.Gold = 5; Res.Army[2] = 3; Res.ConqueredProvincesId[7] = true;
+        Res.SetProvinceRace(27, ArmySettings.Race.Egiptians);
         Do("click EndTurn", "click Back", "click ExitYes");
 
         Assert.Contains("Turn=\"Turn: 0\"", NewGame("Gauls", "Hard", 2));
@@ -26,8 +33,12 @@ public class MainMenuTests : GameTest
         Assert.Equal(0, Res.Army[2]);
         Assert.Equal(1, Res.Cities);
         Assert.True(Res.ConqueredProvincesId[0]);
+        // the map forgets the first game's lands and races and centres on the new capital
+        Assert.False(GameObject.Find("P7").GetComponent<MapElement>().conquered);
+        Assert.Equal(ArmySettings.Race.Romans, GameObject.Find("P27").GetComponent<MapElement>().race);
+        Assert.Equal(-GameObject.Find("Gaul").transform.localPosition, GameObject.Find("MapView").transform.localPosition);
         Assert.Equal(2, Res.SaveId);
-        Assert.True(File.Exists(Path.Combine(saveDir, "EmpireManager2.txt")));
+        Assert.True(File.Exists(save));
     }
 
     [Fact]
@@ -64,13 +75,13 @@ public class MainMenuTests : GameTest
 
         Do("click Back", "click ExitYes", "click Play", "click Delete2");
         Assert.Contains("Empty2: [New2]", Do("click Yes2"));
-        Assert.False(File.Exists(Path.Combine(saveDir, "EmpireManager2.txt")));
+        Assert.False(File.Exists(SaveFile(2)));
     }
 
     [Fact]
     public void ASaveHoldingAnotherTypeIsRefusedByTheBinder()
     {
-        using (Stream f = File.Create(Path.Combine(saveDir, "EmpireManager3.txt")))
+        using (Stream f = File.Create(SaveFile(3)))
 #pragma warning disable SYSLIB0011
             new BinaryFormatter().Serialize(f, new System.Collections.Hashtable());
 #pragma warning restore SYSLIB0011
@@ -154,11 +165,13 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void TheLanguagePopupListsTheCsvLanguagesAndChoosingOneSetsIt()
+    public void ChoosingALanguageInThePopupListChangesTheFixedTexts()
     {
         Assert.Contains("Language=ENGLISH {POLSKI|ENGLISH|DEUTSCH}", Do("show"));
-        Do("click Language DEUTSCH");
-        Assert.Equal("DEUTSCH", Localization.language);
+        Assert.Contains("QuitMenu: Text=\"Spiel beenden?\"", Do("click Language DEUTSCH", "click Quit"));
+        Assert.Contains("QuitMenu: Text=\"Quit the game?\"", Do("click Language ENGLISH"));
+        Do("click Language KLINGON");
+        Assert.Equal("ENGLISH", Localization.language);
     }
 
     [Fact]

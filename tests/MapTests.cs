@@ -9,15 +9,10 @@ public class MapTests : GameTest
     static MapElement Province(string name) { return Go(name).GetComponent<MapElement>(); }
     static MapSceneLogic Logic { get { return UnityEngine.Object.FindObjectOfType<MapSceneLogic>(); } }
 
-    void NewGame(int slot = 1)
-    {
-        Do("click Play", "click New" + slot, "click Gauls", "click GaulsStart", "click HelpClose");
-    }
-
     // A new game's map with a small empire of farmers and the given stocks, no army, no threat.
     void Empire(int farmers, int gold, int food, int minerals)
     {
-        NewGame();
+        NewGame("Gauls");
         Res.Farmers = farmers;
         Res.Gold = gold;
         Res.Food = food;
@@ -29,7 +24,7 @@ public class MapTests : GameTest
     [Fact]
     public void NewGameDealsPresetsByDistanceShowsItsLandAndCentresOnTheCapital()
     {
-        NewGame();
+        NewGame("Gauls");
         Transform capital = Go("Gaul").transform;
         foreach (MapElement p in UnityEngine.Object.FindObjectsOfType<MapElement>())
         {
@@ -51,22 +46,9 @@ public class MapTests : GameTest
     }
 
     [Fact]
-    public void ASecondNewGameForgetsTheFirstGamesMap()
-    {
-        NewGame();
-        Do("click P19", "click Bribe");
-        Res.SetProvinceRace(27, ArmySettings.Race.Egiptians);
-        Do("click Back", "click ExitYes");
-        NewGame(2);
-        Assert.Equal(ArmySettings.Race.Romans, Province("P27").race);
-        Assert.False(Province("P19").conquered);
-        Assert.Equal(-Go("Gaul").transform.localPosition, Go("MapView").transform.localPosition);
-    }
-
-    [Fact]
     public void ProvincePopupSpiesBribesAndAllowsOneMoveATurn()
     {
-        NewGame();
+        NewGame("Gauls");
         Res.Gold = 2000;
         // only a province that can be attacked takes a click or a tap: not the own capital, not a far one
         Assert.DoesNotContain("ProvinceMenu", Do("click Gaul", "click P1", "tap 1 3", "tap -7 -3"));
@@ -93,7 +75,7 @@ public class MapTests : GameTest
     [Fact]
     public void TooLittleGoldDisablesButtonsAndAttackOpensTheBattle()
     {
-        NewGame();
+        NewGame("Gauls");
         Res.Gold = 40;
         string screen = Do("click P19");
         Assert.Contains("[Spy disabled]", screen);
@@ -110,7 +92,7 @@ public class MapTests : GameTest
     [Fact]
     public void SurrenderGivesTheAttackedProvinceUp()
     {
-        NewGame();
+        NewGame("Gauls");
         Do("click P26", "click Bribe");
         Res.enemyRide = true;
         string screen = Do("wait 0.1");
@@ -254,7 +236,7 @@ public class MapTests : GameTest
     [Fact]
     public void TheEnemyMarchesRepaintingProvincesAndAttacksOnArrival()
     {
-        NewGame();
+        NewGame("Gauls");
         Res.currentFigureId = 25;
         Res.enemyRideChance = 0.05f;
         Do("wait 0.1");
@@ -277,9 +259,9 @@ public class MapTests : GameTest
     [Fact]
     public void BackKeyAsksFirstAndLeavingSavesTheGame()
     {
-        NewGame();
+        NewGame("Gauls");
         Res.TurnNumber = 7;
-        Do("back");
+        Do("click HelpClose", "back"); // the first back would close the help
         Assert.True(Go("ConfirmExit") != null);
         Do("back");
         Assert.Null(Go("ConfirmExit"));
@@ -291,7 +273,7 @@ public class MapTests : GameTest
     [Fact]
     public void RewardVideoPaysByCitiesThenWaitsForAdsToComeBack()
     {
-        NewGame();
+        NewGame("Gauls");
         Res.ConqueredProvincesId[19] = Res.ConqueredProvincesId[26] = true;
         Res.Gold = 1000;
         Assert.Contains("RewardValue=\"+1500 Gold\"", Do("wait 0.1"));

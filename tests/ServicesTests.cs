@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -9,10 +8,6 @@ using Xunit;
 
 public class ServicesTests : GameTest
 {
-    const string NoAdsId = "com.renridex.empiremanagergold.noads";
-
-    static UM_GameServiceManager Services { get { return SA_Singleton<UM_GameServiceManager>.Instance; } }
-
     static IEnumerable<Dictionary<string, string>> Events(string name)
     {
         return Analytics.MonoSingleton<Analytics.Flurry>.Instance.Events.Where(e => e.Key == name).Select(e => e.Value);
@@ -76,7 +71,7 @@ public class ServicesTests : GameTest
         Assert.True(Shown<NoInternetMenu>());
 
         EngineHost.SetOnline(true);
-        UM_InAppPurchaseManager.Client.MarkOwnedForTests(NoAdsId);
+        UM_InAppPurchaseManager.Client.MarkOwnedForTests(UM_InAppPurchaseManager.InAppProducts[0].id); // the no-ads product
         menu.RestorePurchaseClick();
         Assert.True(AdsManager.Instance.GetNoAds());
         Restart();
@@ -105,13 +100,10 @@ public class ServicesTests : GameTest
     [Fact]
     public void AchievementsUnlockWhereTheGameSaysAndTheButtonsCallTheService()
     {
-        TextWriter err = Console.Error;
-        StringWriter log = new StringWriter();
-        Console.SetError(log);
-        try { Do("click Trophies", "click Leaderboard"); }
-        finally { Console.SetError(err); }
-        Assert.Contains("Game services: achievements", log.ToString());
-        Assert.Contains("Game services: scores", log.ToString());
+        Do("click Trophies");
+        Assert.Equal("achievements", Services.ShownScreen);
+        Do("click Leaderboard");
+        Assert.Equal("leaderboards", Services.ShownScreen);
 
         NewGame("Gauls");
         for (int i = 0; i < Res.ScienceLevel.Length; i++) Res.ScienceLevel[i] = 10;

@@ -1,4 +1,4 @@
-// Stand-in for Ultimate Mobile's game services (UM_GameServiceManager): keeps the achievements unlocked and the scores submitted.
+// Stand-in for Ultimate Mobile's game services (UM_GameServiceManager): keeps the achievements unlocked, the scores submitted and the screen last shown.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,6 +9,8 @@ public class UM_GameServiceManager : SA_Singleton<UM_GameServiceManager>
 
 	public IReadOnlyList<string> UnlockedAchievements { get { return achievements; } }
 	public IReadOnlyList<KeyValuePair<string, long>> SubmittedScores { get { return scores; } }
+	// The service's own screen the game last opened: "achievements" or "leaderboards".
+	public string ShownScreen { get; private set; }
 
 	public void Connect()
 	{
@@ -29,11 +31,13 @@ public class UM_GameServiceManager : SA_Singleton<UM_GameServiceManager>
 
 	public void ShowAchievementsUI()
 	{
+		ShownScreen = "achievements";
 		Debug.Log("Game services: achievements [" + string.Join(", ", achievements) + "]");
 	}
 
 	public void ShowLeaderBoardsUI()
 	{
+		ShownScreen = "leaderboards";
 		Debug.Log("Game services: scores [" + string.Join(", ", scores) + "]");
 	}
 }
