@@ -274,7 +274,7 @@ public class BattleTests : GameTest
         for (int i = 0; i < 3; i++) Do("pinch -150");
         Assert.Equal(8f, cam.orthographicSize);
         Assert.Equal(new Vector3(0, 0, -10), cam.transform.position);
-        // each gesture ended with its fingers lifted, so a tap is a tap again
+        // the gestures' fingers are lifted: a tap selects
         Assert.Contains("SELECTED", Do("tap -5 -4"));
     }
 }

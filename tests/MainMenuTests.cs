@@ -8,11 +8,10 @@ using Xunit;
 
 public class MainMenuTests : GameTest
 {
-    // A slot's save file as its SaveElement on the load menu names it; read while the main menu is up.
+    // A slot's save file, named by the main menu's SaveElement.
     string SaveFile(int slot)
     {
-        SaveElement save = Object.FindObjectOfType<MainMenuScript>().LoadMenu.GetComponentsInChildren<SaveElement>(true).First(e => e.saveId == slot);
-        return Path.Combine(saveDir, save.saveName + save.saveId + ".txt");
+        return Path.Combine(saveDir, Object.FindObjectOfType<MainMenuScript>().LoadMenu.GetComponentInChildren<SaveElement>(true).saveName + slot + ".txt");
     }
 
     [Fact]
