@@ -70,9 +70,9 @@ public static class AStarHelperMapElement{
 				}
 				else if(closedset.Contains(node))
 					continue;
-				// Distance is called without forceCheckGoal, so a step onto an invalid node costs
-				// float.MaxValue even when forceCheckGoal lets that node through.
-				float tempGScore = g_score[current] + Distance(current, node);
+				// With forceCheckGoal, a step onto an invalid node costs its real distance instead
+				// of float.MaxValue.
+				float tempGScore = g_score[current] + Distance(current, node,forceCheckGoal);
 				bool isBetter = false;
 				if (!openset.Contains(node)) {
 					openset.Add(node);

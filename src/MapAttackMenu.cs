@@ -109,7 +109,7 @@ public class MapAttackMenu : MonoBehaviour
 
         // An enemy army never shares the player's race. Egyptians and Gauls swap to Romans, and
         // Romans swap to Gauls, as in MapElement.FixSameRace.
-        if (gameResources.playerRace == obj.armyRace)
+        if (gameResources.playerRace == selectedRace)
         {
             switch (gameResources.playerRace)
             {

@@ -81,11 +81,16 @@ public class MapTests : GameTest
         Assert.Contains("[Spy disabled]", screen);
         Assert.Contains("[Bribe disabled]", screen);
         Assert.Contains("[Attack disabled]", screen);
+        Res.Gold = 2000;
+        Do("click Close", "click P26", "click Bribe", "click EndTurn");
         Res.Army[0] = 1;
-        Assert.Contains("[Attack]", Do("click Close", "click P19"));
+        // the enemy takes the Egyptian province's race, though its preset holds the player's
+        Province("P25").enemyPreset = Go("Preset5").GetComponent<MapArmyPreset>();
+        Assert.Contains("[Attack]", Do("click P25"));
+        Assert.Equal(ArmySettings.Race.Egiptians, Res.toWarSceneParams.armyRace);
         Do("click Attack");
         Assert.Equal("WarScene", Scene);
-        Assert.Equal(19, Res.AttackedProvinceId);
+        Assert.Equal(25, Res.AttackedProvinceId);
         Assert.False(Res.attackInTurn);
     }
 
