@@ -298,7 +298,7 @@ public class AiScript : MonoBehaviour {
                     // targetList[1], is taken, so the archer advances one tile at a time.
                     for (int i = listA.Count - 1; i >= 0; i--) {
                         List<PathNode> targetList = AStarHelper.Calculate(aiUnit.walkTile_.pathNode, listA[i], false, false);
-                        if (targetList != null) {
+                        if (targetList != null && targetList.Count > 1) {
                             target = targetList[1].GetComponent<TileProperties>();
                             break;
                         }

@@ -177,6 +177,6 @@ public class TileProperties : MonoBehaviour {
 
 		
 		
-		return show;
+		return false;
 	}
 }
