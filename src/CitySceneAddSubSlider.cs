@@ -141,9 +141,13 @@ public class CitySceneAddSubSlider : MonoBehaviour
 			}
 			if(checkResources(add2))
 			{
-				// getMaxResources returns the amount held of the first cost that falls short, not
-				// a unit count.
+				// getMaxResources returns how many units the first cost that falls short can pay for.
 				add2 = getMaxResources(add2);
+			}
+			// Gold stops at the cap at which Update disables the add button.
+			int goldLimit = gameResources.BaseGoldLimit + (gameResources.GoldLimit * gameResources.Cities);
+			if (mainValue == Game_Resources.GetValueEnum.Gold && gameResources.getValue(mainValue) + add2 > goldLimit) {
+				add2 = goldLimit - gameResources.getValue(mainValue);
 			}
 		} else {
 			add2 = (int)Mathf.Floor(5 * SubButton.totalTime * SubButton.totalTime);
@@ -259,7 +263,7 @@ public class CitySceneAddSubSlider : MonoBehaviour
 			// Uses <= where checkResources uses <, so an exact match counts as short here.
 			if (ang <= multiplayerBuy[i] * value)
 			{ //if there is less argent that could be in city then trade is modify
-				return ang;
+				return (int)(ang / multiplayerBuy[i]);
 			}
 			i++;
 		}

@@ -117,6 +117,10 @@ public class CitySceneArmyItem : CitySceneAddSubSlider
 				// already checked that one unit is affordable.
 				add2 = 1;
 			}
+			// Buying stops at 10 soldiers in total, however long the button is held.
+			if (gameResources.Soldiers + add2 > 10) {
+				add2 = 10 - gameResources.Soldiers;
+			}
 		} else {
 			add2 = (int)Mathf.Floor(SubButton.totalTime);
 			if (add2 == 0) {

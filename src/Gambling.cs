@@ -257,7 +257,7 @@ public class Gambling : MonoBehaviour {
 	public void onToggleChange() {
 		int index = 0;
 		// This finds the first checked toggle. With none checked, the index equals
-		// betsButtons.Length.
+		// betsButtons.Length and the horse picked last stays selected.
 		foreach (UIToggle box in betsButtons){
 			if (box.value) {
 				break;
@@ -265,7 +265,9 @@ public class Gambling : MonoBehaviour {
 			index++;
 		}
 		
-		selectedHorse = index;
+		if (index < betsButtons.Length) {
+			selectedHorse = index;
+		}
 		
 		
 		Debug.Log("Selected HORSE :"+selectedHorse);
