@@ -971,7 +971,14 @@ public class Game_Resources : MonoBehaviour {
             BinaryFormatter bf = new BinaryFormatter();
             bf.Binder = new SaveData.VersionDeserializationBinder();
             Debug.Log("Reading Data");
-            aa = (SaveData)bf.Deserialize(stream);
+            try
+            {
+                aa = (SaveData)bf.Deserialize(stream);
+            }
+            finally
+            {
+                stream.Close();
+            }
             TurnNumber = aa.turnNumber;
             playerRace = (ArmySettings.Race)aa.playerRace;
             Gold = aa.Gold;
@@ -994,8 +1001,6 @@ public class Game_Resources : MonoBehaviour {
             ProvincesRaces = aa.provincesRaces;
             enemyRideChance = aa.enemyRideChance;
             currentFigureId = aa.enemyRideProvinceId;
-
-            stream.Close();
         }
     }
     public void SetProvinceRace(int provinceId, ArmySettings.Race race)
@@ -1022,46 +1027,46 @@ public class Game_Resources : MonoBehaviour {
         switch (difficult)
         {
             case Diffucult.VeryEasy:
-                Gold = 936936888;
-                Food = 936936888;
-                Minerals = 936936888;
-                Farmers = 363636;
+                Gold = 20000;
+                Food = 20000;
+                Minerals = 10000;
+                Farmers = 1000;
 
 
                 break;
             case Diffucult.Easy:
-                Gold = 936936888;
-                Food = 936936888;
-                Minerals = 936936888;
-                Farmers = 363636;
+                Gold = 15000;
+                Food = 15000;
+                Minerals = 8000;
+                Farmers = 900;
 
                 break;
             case Diffucult.Normal:
-                Gold = 936936888;
-                Food = 936936888;
-                Minerals = 936936888;
-                Farmers = 363636;
+                Gold = 10000;
+                Food = 10000;
+                Minerals = 6000;
+                Farmers = 800;
 
                 break;
             case Diffucult.Hard:
-                Gold = 936936888;
-                Food = 936936888;
-                Minerals = 936936888;
-                Farmers = 363636;
+                Gold = 6000;
+                Food = 6000;
+                Minerals = 4000;
+                Farmers = 700;
 
                 break;
             case Diffucult.Ranking:
-                Gold = 936936888;
-                Food = 936936888;
-                Minerals = 936936888;
-                Farmers = 363636;
+                Gold = 3000;
+                Food = 3000;
+                Minerals = 2000;
+                Farmers = 600;
 
                 break;
             default:
-                Gold = 936936888;
-                Food = 936936888;
-                Minerals = 936936888;
-                Farmers = 363636;
+                Gold = 10000;
+                Food = 10000;
+                Minerals = 6000;
+                Farmers = 800;
 
                 break;
         }

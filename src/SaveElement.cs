@@ -32,13 +32,16 @@ public class SaveElement : MonoBehaviour {
                 serializer.Binder = new SaveData.VersionDeserializationBinder();
                 Debug.Log ("Reading Data"); 
 				// Deserialization uses the restricted binder. A corrupt file throws here, and the
-				// stream is then left open.
-				tempSum = (SaveData)serializer.Deserialize(TestFileStream);
+				// stream is closed all the same.
+				try {
+					tempSum = (SaveData)serializer.Deserialize(TestFileStream);
+				} finally {
+					TestFileStream.Close();
+				}
 				turnLabel.text = tempSum.turnNumber.ToString();
 				landsLabel.text = tempSum.lands.ToString();
 				diffLabel.text = ((Game_Resources.Diffucult)tempSum.difficult).ToString();
                 generalFace[0].updateSpriteManual((ArmySettings.Race)tempSum.playerRace);
-				TestFileStream.Close();
 				emptyElement.SetActive(false);
 				filedElement.SetActive(true);
 			}

@@ -39,6 +39,8 @@ public class CityTests : GameTest
     public void ArmyIsRecruitedAtItsCostUpToTenAndDismissedForItsPeople()
     {
         City(2000);
+        Res.Gold = 30000;
+        Res.Minerals = 15000;
         int gold = Res.Gold, minerals = Res.Minerals;
         string s = Do("click Manage", "click Footman+", "click Archer+");
         Assert.Equal(gold - 3000, Res.Gold);

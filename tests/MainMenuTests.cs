@@ -28,7 +28,7 @@ public class MainMenuTests : GameTest
         Assert.Equal(ArmySettings.Race.Gauls, Res.playerRace);
         Assert.Equal(Game_Resources.Diffucult.Hard, Res.difficult);
         Assert.Equal(new float[] { 1, 3, 1, 4, 1, 2, 1 }, Res.ScienceLevel); // Population 3, Mining 4, Weapon 2
-        Assert.Equal(936936888, Res.Gold);
+        Assert.Equal(new[] { 6000, 6000, 4000, 700 }, new[] { Res.Gold, Res.Food, Res.Minerals, Res.Farmers }); // Hard's stocks
         Assert.Equal(0, Res.Army[2]);
         Assert.Equal(1, Res.Cities);
         Assert.True(Res.ConqueredProvincesId[0]);

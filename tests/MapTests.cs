@@ -49,17 +49,17 @@ public class MapTests : GameTest
     public void ProvincePopupSpiesBribesAndAllowsOneMoveATurn()
     {
         NewGame("Gauls");
-        Res.Gold = 2000;
+        Res.Gold = 3000;
         // only a province that can be attacked takes a click or a tap: not the own capital, not a far one
         Assert.DoesNotContain("ProvinceMenu", Do("click Gaul", "click P1", "tap 1 3", "tap -7 -3"));
         string screen = Do("tap 1 1"); // P19
         Assert.Contains("BribeCost=\"1000\"", screen);
         Assert.DoesNotContain("EnemyFootmen", screen);
         screen = Do("click Spy");
-        Assert.Equal(1950, Res.Gold);
+        Assert.Equal(2950, Res.Gold);
         Assert.Contains("EnemyFootmen=\"100\"", screen);
         Do("click Bribe");
-        Assert.Equal(950, Res.Gold);
+        Assert.Equal(1950, Res.Gold);
         Assert.True(Province("P19").conquered);
         Assert.True(Res.ConqueredProvincesId[19]);
         Assert.True(Province("P20").IsFightEnabled());
