@@ -58,9 +58,8 @@ public class AiScript : MonoBehaviour {
 
         AiTestStarted = false;
         game.RenewActions();
-        // Both operands test the player army, so an empty AI army still starts the coroutine; it
-        // then ends at once because unitIndex 0 is not below a count of 0.
-        if (currentPlayerArmy.Count > 0 && currentPlayerArmy.Count > 0)
+        // The turn runs only while both armies have squads.
+        if (currentAiArmy.Count > 0 && currentPlayerArmy.Count > 0)
             StartCoroutine(UpdateAI());
         else Debug.Log("conajmniej 1 armia jest pusta - Game Over ?");
 

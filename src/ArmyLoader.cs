@@ -232,7 +232,9 @@ public class ArmyLoader : MonoBehaviour {
 
             }
             gameSettings.army.Add(squad);
-            PlayerStartArmy[(int)unitParams.armyType]++;
+            if (army1Side == ArmySettings.Armyside.Player)
+                PlayerStartArmy[(int)unitParams.armyType]++;
+            else EnemyStartArmy[(int)unitParams.armyType]++;
         }
     }
 
@@ -253,7 +255,9 @@ public class ArmyLoader : MonoBehaviour {
                 anim.standToAnim(new Vector3(1, 1, 0));
             }
             gameSettings.army.Add(squad);
-            EnemyStartArmy[(int)unitParams.armyType]++;
+            if (army2Side == ArmySettings.Armyside.Player)
+                PlayerStartArmy[(int)unitParams.armyType]++;
+            else EnemyStartArmy[(int)unitParams.armyType]++;
         }
     }
     // Update is called once per frame

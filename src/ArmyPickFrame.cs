@@ -162,8 +162,9 @@ public class ArmyPickFrame : MonoBehaviour
 					} 
 				}
 
-				// currentPicker is null when no toggle is on, which this dereference does not
-				// guard against.
+				// No toggle is on when every count started at zero: there is nothing to place.
+				if(currentPicker == null) return;
+
 				if(tile.unitOnTile == null && currentPicker.unitsLeft > 0)
 				{
 					tile.SetTileType(TileProperties.TileType.empty);
@@ -227,7 +228,9 @@ public class ArmyPickFrame : MonoBehaviour
             return;
 		foreach(TileProperties tile in possibleTiles)
 		{
-			tile.gameObject.layer = playerTilesMask;
+			// The general's tile stays off the clickable layer, as Start leaves it.
+			if(tile != generalTile)
+				tile.gameObject.layer = playerTilesMask;
 		}
 	}
 	

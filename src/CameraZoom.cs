@@ -4,7 +4,7 @@ using UnityEngine;
 public class CameraZoom : MonoBehaviour 
 {
 	public Camera selectedCamera;
-	public float speedZoom = 1;
+	public float speedZoom = 0.03f;
 	public float speedMove = 1;
 	public float MINSCALE = 2f;
 	public float MAXSCALE = 8f;
@@ -68,9 +68,9 @@ public class CameraZoom : MonoBehaviour
 				prevDist = (Input.GetTouch(0).position - Input.GetTouch(0).deltaPosition) - (Input.GetTouch(1).position - Input.GetTouch(1).deltaPosition);
 				touchDelta = curDist.magnitude - prevDist.magnitude;
 
-				// Spreading fingers (positive delta) shrinks orthographic size, zooming in; scaled
-				// by deltaTime so speed is per second.
-				selectedCamera.orthographicSize = Mathf.Clamp(selectedCamera.orthographicSize - touchDelta * speedZoom * Time.deltaTime, MINSCALE, MAXSCALE);
+				// Spreading fingers (positive delta) shrinks orthographic size, zooming in; speedZoom
+				// is in world units per pixel, so the zoom follows the fingers at any frame rate.
+				selectedCamera.orthographicSize = Mathf.Clamp(selectedCamera.orthographicSize - touchDelta * speedZoom, MINSCALE, MAXSCALE);
 
 				Vector3 position = transformCam.position;
 

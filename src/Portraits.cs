@@ -22,9 +22,8 @@ public class Portraits : MonoBehaviour {
    
 
     public void SetPortrait(UnitParams.ArmyType armyType, ArmySettings.Race raceType) {
-        // The starting values count as already shown, so a first call with them does not set a
-        // sprite.
-        if(oldArmyType != armyType || oldRaceType != raceType){
+        // The first call always sets a sprite, even with the starting values.
+        if(string.IsNullOrEmpty(currentImgName) || oldArmyType != armyType || oldRaceType != raceType){
             oldArmyType = armyType;
             oldRaceType = raceType;
             // Four portraits per race, as in PickerElement: index = type + 4 × race.

@@ -199,7 +199,9 @@ public class Squad : MonoBehaviour {
 
 					StopWalkSound();
 					
-					GameSettings.lockMove = false;
+					// A queued attack started above keeps the lock until WhaitForEndOfAttack releases it.
+					if(!isAttackStarted)
+						GameSettings.lockMove = false;
 					if(unitParams.ActionsLeft <= 0) {
 						ShowRange(true);
 					}

@@ -55,6 +55,9 @@ public class BattleTests : GameTest
         ToBattle(new[] { 4, 3, 3 }, T.Soldier);
         Assert.Equal(UnitParams.ArmyType.Generall, At(0, -4).unitParams.armyType);
         Assert.Equal(1, UnityEngine.Object.FindObjectsOfType<Squad>().Count(s => s.isPlayer));
+        // the surrender box opened and closed again: the general's tile still takes no tap
+        Do("back", "click SurrenderNo", "tap 0 -4");
+        Assert.NotNull(At(0, -4));
         foreach (int c in new[] { -5, -4, -3, -2, -1, 1, 2, 3, 4 }) Do("tap " + c + " -4");
         Assert.False(Active("Start"));
         // a placed footman is lifted back, a horseman takes its tile, the footman goes last
