@@ -92,11 +92,11 @@ public class MapElement : MonoBehaviour, IPathNode<MapElement>
 
     public void UpdateProvinceSprites()
     {
-        // A conquered province shows its sprite at full size; an unowned one shows it at 0.8
-        // scale.
+        // A conquered province shows its sprite at full size (the player's capital at 1.5); an
+        // unowned one shows it at 0.8 scale.
         if (conquered)
         {
-            conqueredSprite.transform.localScale = new Vector3(1.0f,1.0f, 1.0f);
+            conqueredSprite.transform.localScale = isCapitol ? new Vector3(1.5f, 1.5f, 1.5f) : new Vector3(1.0f,1.0f, 1.0f);
             customFlag.SetPortraitAuto();
             conqueredSprite.SetActive(true);
             attackSprite.SetActive(false);

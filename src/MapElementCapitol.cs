@@ -52,8 +52,8 @@ public class MapElementCapitol : MapElement
         UpdateProvinceSprites();
         if (gameResources.playerRace == race)
         {
-            // Set after UpdateProvinceSprites so that the call does not reset the player capital's
-            // larger scale.
+            // The player's capital is shown larger; UpdateProvinceSprites keeps this scale when a
+            // neighbour refreshes it.
             conqueredSprite.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
         }
     }
