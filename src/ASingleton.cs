@@ -15,7 +15,7 @@ public abstract class ASingleton<T> : MonoBehaviour where T : MonoBehaviour
 
             if (instances.Length > 0)
                  {
-                    _instance = instances[0] as T;
+                    _instance = instances[0];
 
                     DontDestroyOnLoad(_instance.gameObject);
                     if (instances.Length > 1)
@@ -36,7 +36,7 @@ public abstract class ASingleton<T> : MonoBehaviour where T : MonoBehaviour
                 _instance = Resources.Load<T>(typeof(T).Name);
                 if (_instance)
                 {
-                    _instance = (T)Instantiate(_instance);
+                    _instance = Instantiate(_instance);
                     DontDestroyOnLoad(_instance.gameObject);
                 }
                 else
@@ -60,7 +60,7 @@ public abstract class ASingleton<T> : MonoBehaviour where T : MonoBehaviour
     {
         // A later copy's Awake sees Instance pointing at an earlier object and destroys its own
         // GameObject.
-        if((MonoBehaviour)this != (MonoBehaviour)Instance && (MonoBehaviour)this !=null)
+        if(this != Instance && this !=null)
         {
             DestroyImmediate(this.gameObject);
         }

@@ -115,7 +115,7 @@ public class ArmyLoader : MonoBehaviour {
     void LoadPlayerArmy() {
         int armyCounter = 0;
 
-        for (int i = 0; i < (int)gameResources.Army.Length; i++) {
+        for (int i = 0; i < gameResources.Army.Length; i++) {
             for (int n = gameResources.Army[i], j = 0; j < n; j++) {
                 // Army1 must hold at least as many tiles as the sum of gameResources.Army.
                 createUnitAtTile((ArmySettings.ArmyType)i, armySettings.Army1[armyCounter].GetComponent<TileProperties>(),
@@ -162,7 +162,7 @@ public class ArmyLoader : MonoBehaviour {
         }
         Debug.Log("Instantiate New");
 
-        GameObject newArmyUnit = Instantiate(armyTypePrefabs[(int)type]) as GameObject;
+        GameObject newArmyUnit = Instantiate(armyTypePrefabs[(int)type]);
         Squad squad = newArmyUnit.GetComponent<Squad>();
         squad.walkTile_ = tile;
         squad.armySide = side;
@@ -217,7 +217,7 @@ public class ArmyLoader : MonoBehaviour {
         int armyCounter = 0;
 
         foreach (GameObject armyUnit in currArmy) {
-            GameObject newArmyUnit = Instantiate(armyUnit) as GameObject;
+            GameObject newArmyUnit = Instantiate(armyUnit);
             Squad squad = newArmyUnit.GetComponent<Squad>();
             // Inspector armies take tiles in array order, so Army1 needs at least as many tiles as
             // army1 has units.
@@ -242,7 +242,7 @@ public class ArmyLoader : MonoBehaviour {
         int armyCounter = 0;
 
         foreach (GameObject armyUnit in currArmy) {
-            GameObject newArmyUnit = Instantiate(armyUnit) as GameObject;
+            GameObject newArmyUnit = Instantiate(armyUnit);
             Squad squad = newArmyUnit.GetComponent<Squad>();
             squad.walkTile_ = armySettings.Army2[armyCounter++].GetComponent<TileProperties>();
             squad.armySide = army2Side;

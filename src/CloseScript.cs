@@ -12,7 +12,7 @@ public class CloseScript : MonoBehaviour {
 	
 	void OnEnable () {
 		// While this menu is open, the back button closes it and the ad banner is hidden.
-		HardwareButtonService.AddListener((System.Action) closeMenu);
+		HardwareButtonService.AddListener(closeMenu);
 		AdsManager.Instance.ShowBanner(false);
 
 	}
@@ -25,7 +25,7 @@ public class CloseScript : MonoBehaviour {
 	public void closeMenu(){
 		AdsManager.Instance.ShowBanner(true);
 		// The listener is removed here so it does not pile up when the menu is enabled again.
-		HardwareButtonService.RemoveListener((System.Action) closeMenu);
+		HardwareButtonService.RemoveListener(closeMenu);
 
 		gameObject.SetActive(false);
 	}

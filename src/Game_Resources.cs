@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using System;
-using System.Collections.Generic;
 using System.Linq;
 
 
@@ -1262,7 +1261,7 @@ public class Game_Resources : MonoBehaviour {
     public void PostLeaderBord()
     {
         // The score is the turn number.
-        SA_Singleton<UM_GameServiceManager>.Instance.SubmitScore("emg.leaderboard", (long)TurnNumber);
+        SA_Singleton<UM_GameServiceManager>.Instance.SubmitScore("emg.leaderboard", TurnNumber);
     }
 
     void OnDisable()

@@ -14,7 +14,7 @@ public class HitShowManager : MonoBehaviour {
     }
 
     public void Create(Vector3 newPos) {
-        HitInfo instance = Instantiate(hitInfo, newPos, Quaternion.identity) as HitInfo;
+        Instantiate(hitInfo, newPos, Quaternion.identity);
     }
 
     void Update() {

@@ -507,7 +507,7 @@ public class MapSceneLogic : MonoBehaviour {
 
 
             //wybierzmy atakujacy oddzial
-            int turn = Mathf.Min(Mathf.FloorToInt((float)gameresources.TurnNumber / 50.0f + 1), 11);
+            int turn = Mathf.Min(Mathf.FloorToInt(gameresources.TurnNumber / 50.0f + 1), 11);
 
             MapArmyPreset[] armyPresety = presetContainer.GetComponentsInChildren<MapArmyPreset>();
 
