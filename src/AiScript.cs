@@ -274,13 +274,13 @@ public class AiScript : MonoBehaviour {
 
 
                 if (aiUnit.unitParams.armyType != UnitParams.ArmyType.Archer) {
-                    List<PathNode> list1 = playerUnit.weights.pathAiToPlayer;
-                    if (list1 == null || list1.Count < 1) {
+                    List<PathNode> pathToPlayer = playerUnit.weights.pathAiToPlayer;
+                    if (pathToPlayer == null || pathToPlayer.Count < 1) {
                         checkAgain = false;
                         return;
                     }
                     // The last node of pathAiToPlayer is taken as the destination.
-                    target = list1[list1.Count - 1].GetComponent<TileProperties>();
+                    target = pathToPlayer[pathToPlayer.Count - 1].GetComponent<TileProperties>();
 
                     aiUnit.MoveAStar(target);
                     checkAgain = true;
@@ -314,8 +314,8 @@ public class AiScript : MonoBehaviour {
                 }
 
             } else if (aiUnit.unitParams.ActionsLeft > 0) {
-                List<PathNode> list1 = playerUnit.weights.pathAiToPlayer;
-                if (list1 == null || list1.Count < 1) {
+                List<PathNode> pathToPlayer = playerUnit.weights.pathAiToPlayer;
+                if (pathToPlayer == null || pathToPlayer.Count < 1) {
                     if (aiUnit.unitParams.armyType != UnitParams.ArmyType.Archer) {
                         checkAgain = false;
                         return;
@@ -327,12 +327,12 @@ public class AiScript : MonoBehaviour {
                         // Moves a random number of tiles, from 1 up to ActionsLeft, capped at the
                         // end of the path. For example, with ActionsLeft 3 and a path of 6 nodes,
                         // the index is between 1 and 3.
-                        int targetIndex = Mathf.Min(list1.Count - 1, Random.Range(1, aiUnit.unitParams.ActionsLeft + 1));
-                        aiUnit.MoveAStar(list1[targetIndex].GetComponent<TileProperties>());
+                        int targetIndex = Mathf.Min(pathToPlayer.Count - 1, Random.Range(1, aiUnit.unitParams.ActionsLeft + 1));
+                        aiUnit.MoveAStar(pathToPlayer[targetIndex].GetComponent<TileProperties>());
                         checkAgain = false;
                         return;
                     } else {
-                        aiUnit.MoveAStar(list1[list1.Count - 1].GetComponent<TileProperties>());
+                        aiUnit.MoveAStar(pathToPlayer[pathToPlayer.Count - 1].GetComponent<TileProperties>());
                         checkAgain = false;
                         return;
                     }

@@ -131,38 +131,38 @@ public class CitySceneAddSubSlider : MonoBehaviour
 
 	private void AddSubValue(bool add)
 	{	
-		int add2 = 1;
+		int addToAmount = 1;
 		if (add)
 		{
 			// Holding speeds up: 0.3 s gives 0, raised to 1. 1 s gives 5, and 2 s gives 20.
-			add2 = (int)Mathf.Floor(5 * AddButton.totalTime * AddButton.totalTime);
-			if (add2 == 0) {
-				add2 = 1;
+			addToAmount = (int)Mathf.Floor(5 * AddButton.totalTime * AddButton.totalTime);
+			if (addToAmount == 0) {
+				addToAmount = 1;
 			}
-			if(checkResources(add2))
+			if(checkResources(addToAmount))
 			{
 				// getMaxResources returns how many units the first cost that falls short can pay for.
-				add2 = getMaxResources(add2);
+				addToAmount = getMaxResources(addToAmount);
 			}
 			// Gold stops at the cap at which Update disables the add button.
 			int goldLimit = gameResources.BaseGoldLimit + (gameResources.GoldLimit * gameResources.Cities);
-			if (mainValue == Game_Resources.GetValueEnum.Gold && gameResources.getValue(mainValue) + add2 > goldLimit) {
-				add2 = goldLimit - gameResources.getValue(mainValue);
+			if (mainValue == Game_Resources.GetValueEnum.Gold && gameResources.getValue(mainValue) + addToAmount > goldLimit) {
+				addToAmount = goldLimit - gameResources.getValue(mainValue);
 			}
 		} else {
-			add2 = (int)Mathf.Floor(5 * SubButton.totalTime * SubButton.totalTime);
-			if (add2 == 0) {
-				add2 = 1;
+			addToAmount = (int)Mathf.Floor(5 * SubButton.totalTime * SubButton.totalTime);
+			if (addToAmount == 0) {
+				addToAmount = 1;
 			}
-			if (gameResources.getValue(mainValue) - add2 < 0) {
-				add2 = gameResources.getValue(mainValue);
-				Debug.Log("Var:" + gameResources.getValue(mainValue)+ " Add " +add2);
+			if (gameResources.getValue(mainValue) - addToAmount < 0) {
+				addToAmount = gameResources.getValue(mainValue);
+				Debug.Log("Var:" + gameResources.getValue(mainValue)+ " Add " +addToAmount);
 			}
-			// Selling makes add2 negative, so the cost loop below adds multiplayerSell × amount
+			// Selling makes addToAmount negative, so the cost loop below adds multiplayerSell × amount
 			// back.
-			add2 *= -1;
+			addToAmount *= -1;
 		}
-		int cValue = gameResources.getValue(mainValue) + add2;
+		int cValue = gameResources.getValue(mainValue) + addToAmount;
 		
 		gameResources.setValue(mainValue, cValue);
         
@@ -179,7 +179,7 @@ public class CitySceneAddSubSlider : MonoBehaviour
 			int tvalue = gameResources.getValue(costValue[i]);
 			// The cast truncates: 1.5 × 3 takes 4. Results are clamped at 0, so a short resource
 			// is never driven negative.
-			int value = tvalue - (int)(multi * add2);
+			int value = tvalue - (int)(multi * addToAmount);
 			if (value < 0) {
 				value = 0;
 			}
@@ -244,8 +244,8 @@ public class CitySceneAddSubSlider : MonoBehaviour
 		int i = 0;
 		foreach(Game_Resources.GetValueEnum cost in costValue)
 		{
-			int ang = gameResources.getValue(cost);
-			if (ang < multiplayerBuy[i] * value)
+			int available = gameResources.getValue(cost);
+			if (available < multiplayerBuy[i] * value)
 			{ //if there is less argent that could be in city then trade is modify
 				disabled = true;
 			}
@@ -259,11 +259,11 @@ public class CitySceneAddSubSlider : MonoBehaviour
 		int i = 0;
 		foreach(Game_Resources.GetValueEnum cost in costValue)
 		{
-			int ang = gameResources.getValue(cost);
+			int available = gameResources.getValue(cost);
 			// Uses <= where checkResources uses <, so an exact match counts as short here.
-			if (ang <= multiplayerBuy[i] * value)
+			if (available <= multiplayerBuy[i] * value)
 			{ //if there is less argent that could be in city then trade is modify
-				return (int)(ang / multiplayerBuy[i]);
+				return (int)(available / multiplayerBuy[i]);
 			}
 			i++;
 		}

@@ -102,37 +102,37 @@ public class CitySceneArmyItem : CitySceneAddSubSlider
 	
 	private void AddSubValueArmy(bool add)
 	{	
-		int add2 = 1;
+		int addToAmount = 1;
 		int current = gameResources.Army[(int)armyEnum];
 		if (add)
 		{
 			// Holding speeds up linearly here: 2.7 s gives 2 units.
-			add2 = (int)Mathf.Floor(AddButton.totalTime);
-			if (add2 == 0) {
-				add2 = 1;
+			addToAmount = (int)Mathf.Floor(AddButton.totalTime);
+			if (addToAmount == 0) {
+				addToAmount = 1;
 			}
-			if(checkResources(add2)) 
+			if(checkResources(addToAmount)) 
 			{
 				// When the held amount is unaffordable, this buys a single unit. AddPresed has
 				// already checked that one unit is affordable.
-				add2 = 1;
+				addToAmount = 1;
 			}
 			// Buying stops at 10 soldiers in total, however long the button is held.
-			if (gameResources.Soldiers + add2 > 10) {
-				add2 = 10 - gameResources.Soldiers;
+			if (gameResources.Soldiers + addToAmount > 10) {
+				addToAmount = 10 - gameResources.Soldiers;
 			}
 		} else {
-			add2 = (int)Mathf.Floor(SubButton.totalTime);
-			if (add2 == 0) {
-				add2 = 1;
+			addToAmount = (int)Mathf.Floor(SubButton.totalTime);
+			if (addToAmount == 0) {
+				addToAmount = 1;
 			}
-			if (current - add2 < 0) {
-				add2 = current;
-				Debug.Log("Var:" + current + " Add " +add2);
+			if (current - addToAmount < 0) {
+				addToAmount = current;
+				Debug.Log("Var:" + current + " Add " +addToAmount);
 			}
-			add2 *= -1;
+			addToAmount *= -1;
 		}
-		int cValue = current + add2;
+		int cValue = current + addToAmount;
 		
 		gameResources.Army[(int)armyEnum] = cValue;
 		
@@ -146,7 +146,7 @@ public class CitySceneArmyItem : CitySceneAddSubSlider
 			}
 			
 			int tvalue = gameResources.getValue(costValue[i]);;
-			int value = tvalue - (int)(multi * add2);
+			int value = tvalue - (int)(multi * addToAmount);
 			if (value < 0) {
 				value = 0;
 			}
@@ -168,10 +168,10 @@ public class CitySceneArmyItem : CitySceneAddSubSlider
 		int i = 0;
 		foreach(Game_Resources.GetValueEnum cost in costValue)
 		{
-			int ang = gameResources.getValue(cost);
+			int available = gameResources.getValue(cost);
 
 			CostLabel[i].text = multiplayerBuy[i].ToString();
-			if (ang < multiplayerBuy[i] * value)
+			if (available < multiplayerBuy[i] * value)
 			{ //if there is less argent that could be in city then trade is modify
 				CostLabel[i].color = Color.red;
 				disabled = true;

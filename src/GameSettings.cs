@@ -523,10 +523,10 @@ public class GameSettings : MonoBehaviour {
         bool isPlayerArmy = false;
         bool isAiArmy = false;
 
-        foreach (Squad maps in currentArmy){
-            if(maps.armySide == ArmySettings.Armyside.Player){
+        foreach (Squad squad in currentArmy){
+            if(squad.armySide == ArmySettings.Armyside.Player){
                 isPlayerArmy = true;
-            }else if(maps.armySide == ArmySettings.Armyside.Enemy){
+            }else if(squad.armySide == ArmySettings.Armyside.Enemy){
                 isAiArmy = true;
             }
         }

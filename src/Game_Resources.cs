@@ -773,11 +773,11 @@ public class Game_Resources : MonoBehaviour {
             float addlevel = 0;
             do
             {
-                int za = Mathf.FloorToInt(ScienceLevel[i]);
+                int level = Mathf.FloorToInt(ScienceLevel[i]);
                 // Gain is assigned * (0.01 + 0.001 * floor(Science level)) / 2^floor(level). For
                 // example, 100 scientists at Science 1 in a level-1 field add 1.1 / 2 = 0.55. Each
                 // whole level halves the rate.
-                addlevel = (scientistsInScience[i] * (ScientistsMulti + ScientistsMultiLevel * Mathf.FloorToInt(ScienceLevel[(int)ScienceEnum.Science]))) / Mathf.Pow(2, za);
+                addlevel = (scientistsInScience[i] * (ScientistsMulti + ScientistsMultiLevel * Mathf.FloorToInt(ScienceLevel[(int)ScienceEnum.Science]))) / Mathf.Pow(2, level);
                 // Gain is capped at 1 per pass, and the loop repeats while the cap is hit. Heavy
                 // staffing can climb several levels in one turn, with each pass using the new,
                 // halved rate, so the loop ends.
@@ -922,31 +922,31 @@ public class Game_Resources : MonoBehaviour {
     public int SaveId;
     public void Save()
     { 
-        SaveData aa = new SaveData();
-        aa.turnNumber = TurnNumber;
-        aa.playerRace = (int)playerRace;
-        aa.Gold = Gold;
-        aa.Food = Food;
-        aa.Minerals = Minerals;
-        aa.Farmers = Farmers;
-        aa.Miners = Miners;
-        aa.Unemployed = Unemployed;
-        aa.ScientistsUnemployed = ScientistsUnemployed;
+        SaveData saveData = new SaveData();
+        saveData.turnNumber = TurnNumber;
+        saveData.playerRace = (int)playerRace;
+        saveData.Gold = Gold;
+        saveData.Food = Food;
+        saveData.Minerals = Minerals;
+        saveData.Farmers = Farmers;
+        saveData.Miners = Miners;
+        saveData.Unemployed = Unemployed;
+        saveData.ScientistsUnemployed = ScientistsUnemployed;
 
-        aa.ScienceLevel = ScienceLevel;
-        aa.scientistsInScience = scientistsInScience;
-        aa.Army = Army;
+        saveData.ScienceLevel = ScienceLevel;
+        saveData.scientistsInScience = scientistsInScience;
+        saveData.Army = Army;
 
-        aa.WonderProgress = WonderProgress;
-        aa.ConqueredProvincesId = ConqueredProvincesId;
-        aa.EnemyPresetId = EnemyPresetId;
-        aa.BattleWinLost = BattleWinLost;
-        aa.difficult = (int)difficult;
-        aa.mesagesInt = textInfo;
-        aa.mesagesText = gameTextValue;
-        aa.provincesRaces = ProvincesRaces;
-        aa.enemyRideChance = enemyRideChance;
-        aa.enemyRideProvinceId = currentFigureId;
+        saveData.WonderProgress = WonderProgress;
+        saveData.ConqueredProvincesId = ConqueredProvincesId;
+        saveData.EnemyPresetId = EnemyPresetId;
+        saveData.BattleWinLost = BattleWinLost;
+        saveData.difficult = (int)difficult;
+        saveData.mesagesInt = textInfo;
+        saveData.mesagesText = gameTextValue;
+        saveData.provincesRaces = ProvincesRaces;
+        saveData.enemyRideChance = enemyRideChance;
+        saveData.enemyRideProvinceId = currentFigureId;
         // FileMode.Create overwrites any existing save in the slot given by SaveId.
         Stream stream = File.Open(Application.persistentDataPath + "/EmpireManager"+ SaveId+".txt", FileMode.Create);
         if (stream != null)
@@ -954,14 +954,14 @@ public class Game_Resources : MonoBehaviour {
             BinaryFormatter bf = new BinaryFormatter();
             bf.Binder = new SaveData.VersionDeserializationBinder();
             Debug.Log("Writing Information");
-            bf.Serialize(stream, aa);
+            bf.Serialize(stream, saveData);
             stream.Close();
         }
     }
     public void Load(int saveId)
     {
         SaveId = saveId;
-        SaveData aa = new SaveData();
+        SaveData saveData = new SaveData();
         // FileMode.Open throws if the slot file does not exist. The loaded arrays replace those
         // allocated in Awake, so their lengths come from the file.
         Stream stream = File.Open(Application.persistentDataPath + "/EmpireManager" + SaveId + ".txt", FileMode.Open);
@@ -972,34 +972,34 @@ public class Game_Resources : MonoBehaviour {
             Debug.Log("Reading Data");
             try
             {
-                aa = (SaveData)bf.Deserialize(stream);
+                saveData = (SaveData)bf.Deserialize(stream);
             }
             finally
             {
                 stream.Close();
             }
-            TurnNumber = aa.turnNumber;
-            playerRace = (ArmySettings.Race)aa.playerRace;
-            Gold = aa.Gold;
-            Food = aa.Food;
-            Minerals = aa.Minerals;
-            Farmers = aa.Farmers;
-            Miners = aa.Miners;
-            Unemployed = aa.Unemployed;
-            ScientistsUnemployed = aa.ScientistsUnemployed;
-            ScienceLevel = aa.ScienceLevel;
-            scientistsInScience = aa.scientistsInScience;
-            Army = aa.Army;
-            WonderProgress = aa.WonderProgress;
-            ConqueredProvincesId = aa.ConqueredProvincesId;
-            EnemyPresetId = aa.EnemyPresetId;
-            BattleWinLost = aa.BattleWinLost;
-            difficult = (Diffucult)aa.difficult;
-            textInfo = aa.mesagesInt;
-            gameTextValue = aa.mesagesText;
-            ProvincesRaces = aa.provincesRaces;
-            enemyRideChance = aa.enemyRideChance;
-            currentFigureId = aa.enemyRideProvinceId;
+            TurnNumber = saveData.turnNumber;
+            playerRace = (ArmySettings.Race)saveData.playerRace;
+            Gold = saveData.Gold;
+            Food = saveData.Food;
+            Minerals = saveData.Minerals;
+            Farmers = saveData.Farmers;
+            Miners = saveData.Miners;
+            Unemployed = saveData.Unemployed;
+            ScientistsUnemployed = saveData.ScientistsUnemployed;
+            ScienceLevel = saveData.ScienceLevel;
+            scientistsInScience = saveData.scientistsInScience;
+            Army = saveData.Army;
+            WonderProgress = saveData.WonderProgress;
+            ConqueredProvincesId = saveData.ConqueredProvincesId;
+            EnemyPresetId = saveData.EnemyPresetId;
+            BattleWinLost = saveData.BattleWinLost;
+            difficult = (Diffucult)saveData.difficult;
+            textInfo = saveData.mesagesInt;
+            gameTextValue = saveData.mesagesText;
+            ProvincesRaces = saveData.provincesRaces;
+            enemyRideChance = saveData.enemyRideChance;
+            currentFigureId = saveData.enemyRideProvinceId;
         }
     }
     public void SetProvinceRace(int provinceId, ArmySettings.Race race)
@@ -1204,15 +1204,15 @@ public class Game_Resources : MonoBehaviour {
     public void EnemyRide()
     {
         lastConquer++;
-        int CQ = 0;
+        int conquered = 0;
         for (int i = 0; i < ConqueredProvincesId.Length; i++)
         {
-            if (ConqueredProvincesId[i]) CQ++;
+            if (ConqueredProvincesId[i]) conquered++;
         }
         // lastConquer counts turns since the last conquest or attack. With 4 provinces held,
         // warnings start once it passes 10. Each warning adds 0.05 to the chance and opens the
         // map.
-        if (lastConquer > Math.Max(14-CQ, 2))
+        if (lastConquer > Math.Max(14-conquered, 2))
         {
             enemyRideChance +=0.05f;
             AddMessageText("Our diplomats observed enemy troops at our borders. The threat of war increases by 10%. It would be wise to gather an army or raise money for a bribe."
@@ -1223,14 +1223,14 @@ public class Game_Resources : MonoBehaviour {
 
             }
         }
-        if (lastConquer > Math.Max(15-CQ, 3))
+        if (lastConquer > Math.Max(15-conquered, 3))
         {
             UnityEngine.Random.seed = Mathf.FloorToInt(Time.time);
             float test = UnityEngine.Random.Range(0.00001f, 100f);
             Debug.Log("Rand :"+test+"  Chance:"+ enemyRideChance);
         }
         // With more than 14 provinces held, the chance is reset to 0.001 every turn.
-        if(14 - CQ < 0)
+        if(14 - conquered < 0)
         {
             enemyRideChance = 0.001f;
 

@@ -279,24 +279,24 @@ public class MapSceneLogic : MonoBehaviour {
 				path = AStarHelperMapElement.Calculate(item, gamerCapital, false);
 				if(path != null && path.Count > 1){
 					Debug.Log("Debug ODLEGLOSC "+path.Count);
-					List<MapArmyPreset> girdedTemp = new List<MapArmyPreset>();
+					List<MapArmyPreset> levelPresets = new List<MapArmyPreset>();
 					foreach (MapArmyPreset itm in armyPresety)
 					{
 						if(itm.armyLevel == path.Count-1)
 						{
-							girdedTemp.Add(itm);
+							levelPresets.Add(itm);
 						}
 						// The pick happens once three matching presets have been collected, and
 						// index 0..2 is drawn from those three. Clearing the list lets a later
 						// group of three overwrite the choice, so the last complete group wins. A
 						// province with fewer than three matching presets keeps its current
 						// preset.
-						if(girdedTemp.Count > 2){
+						if(levelPresets.Count > 2){
 							int id = Mathf.FloorToInt(Random.Range(0.0f, 2.99f));
-							item.enemyPreset = girdedTemp[id];
-							item.EnemyPresetId = girdedTemp[id].PresetID;
+							item.enemyPreset = levelPresets[id];
+							item.EnemyPresetId = levelPresets[id].PresetID;
 							gameresources.SetEnemyPreset(item.ElementId,item.EnemyPresetId);
-							girdedTemp.Clear();
+							levelPresets.Clear();
 						}
 					}
 				}
@@ -304,19 +304,19 @@ public class MapSceneLogic : MonoBehaviour {
 		}
 		//new capitol enemy preset correction
 		Debug.Log("----------GenerateEnemyArmy--CAPITOL------");
-		List<MapArmyPreset> girdedTemp1 = new List<MapArmyPreset>();
+		List<MapArmyPreset> capitalPresets = new List<MapArmyPreset>();
 		foreach (MapArmyPreset itm in armyPresety)
 		{
 			if(itm.armyLevel == 1) //enemies from capital will have 1 star lvl
 			{
-				girdedTemp1.Add(itm);
+				capitalPresets.Add(itm);
 			}
-			if(girdedTemp1.Count > 2){
+			if(capitalPresets.Count > 2){
 				int id = Mathf.FloorToInt(Random.Range(0.0f, 2.99f));
-				gamerCapital.enemyPreset = girdedTemp1[id];
-				gamerCapital.EnemyPresetId = girdedTemp1[id].PresetID;
+				gamerCapital.enemyPreset = capitalPresets[id];
+				gamerCapital.EnemyPresetId = capitalPresets[id].PresetID;
 				gameresources.SetEnemyPreset(gamerCapital.ElementId,gamerCapital.EnemyPresetId);
-				girdedTemp1.Clear();
+				capitalPresets.Clear();
 			}
 		}
 		Debug.Log("----------GenerateEnemyArmy--end------");
@@ -513,20 +513,20 @@ public class MapSceneLogic : MonoBehaviour {
 
             Debug.Log("----------ATTACK ARMY--------");
 
-            List<MapArmyPreset> girdedTemp = new List<MapArmyPreset>();
+            List<MapArmyPreset> levelPresets = new List<MapArmyPreset>();
             MapArmyPreset tempArmyPreset = null;
             foreach (MapArmyPreset item in armyPresety)
             {
                 if (item.armyLevel == turn)
                 {
-                    girdedTemp.Add(item);
+                    levelPresets.Add(item);
                 }
                 // Same three-candidate pick as in GenerateEnemyArmy. If fewer than three presets
                 // of this level exist, tempArmyPreset stays null.
-                if (girdedTemp.Count > 2)
+                if (levelPresets.Count > 2)
                 {
                     int id = Mathf.FloorToInt(Random.Range(0.0f, 2.99f));
-                    tempArmyPreset = girdedTemp[id];
+                    tempArmyPreset = levelPresets[id];
                     break;
                 }
             }

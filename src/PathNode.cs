@@ -93,10 +93,10 @@ public class PathNode : MonoBehaviour, IPathNode<PathNode>
 		// A fixed seed makes the same cells come out empty on every run.
 		Random.seed = 1337;
 		
-		int next = dim[0];
+		int columns = dim[0];
 		int rows = dim[1];
 		
-		float playareaWidth = spacing.x * next;
+		float playareaWidth = spacing.x * columns;
 		float playareahight = spacing.z * rows;
 		
 		// Example: 3 columns at spacing 2 give width 6, so X starts at center.x − 3 + 1. The
@@ -105,7 +105,7 @@ public class PathNode : MonoBehaviour, IPathNode<PathNode>
 		float startPosZ = center.z - (playareahight / 2f) + spacing.z / 2f;
 	
 		var list = new List<PathNode>();
-		for (int i = 0; i < next; i++) 
+		for (int i = 0; i < columns; i++) 
 		{
 			float posX = i * spacing.x + startPosX;
 
@@ -126,15 +126,15 @@ public class PathNode : MonoBehaviour, IPathNode<PathNode>
 			}
 		}
 
-		for (int i = 0; i < next; i++) 
+		for (int i = 0; i < columns; i++) 
 		{			
 			for (int j = 0; j < rows; j++) 
 			{
 				// Empty cells are skipped here, and neighbours are checked the same way below.
 				int index = i * rows + j;
 				var connections = new List<int>();
-				var current0 = list[index];
-				if (AStarHelper.Invalid(current0)) {
+				var current = list[index];
+				if (AStarHelper.Invalid(current)) {
 					continue;
 				}
 
@@ -150,7 +150,7 @@ public class PathNode : MonoBehaviour, IPathNode<PathNode>
 					// the next column or falling outside the list.
 					connections.Add((i - 1) * rows + (j));
 				}
-				if (i != next - 1) { // xd
+				if (i != columns - 1) { // xd
 					connections.Add((i + 1) * rows + (j));
 				}
 				if (j != 0) { // yo               
@@ -163,26 +163,25 @@ public class PathNode : MonoBehaviour, IPathNode<PathNode>
 				if (i != 0 && j != 0) {// xo yo   
 					connections.Add((i - 1) * rows + (j - 1));
 				}
-				if (i != next - 1 && j != rows - 1) { // xd yd   
+				if (i != columns - 1 && j != rows - 1) { // xd yd   
 					connections.Add((i + 1) * rows + (j + 1));
 				}
 				if (i != 0 && j != rows - 1) { // xo yd       
 					connections.Add((i - 1) * rows + (j + 1));
 				}
-				if (i != next - 1 && j != 0) { // xd yo   
+				if (i != columns - 1 && j != 0) { // xd yo   
 					connections.Add((i + 1) * rows + (j - 1));
 				}
 				        
 				for (int c = 0; c < connections.Count; ++c) {
-					int current1 = connections[c];
-					var node = list[current1];
+					var node = list[connections[c]];
 					if (AStarHelper.Invalid(node)) {
 						continue;
 					}
 					
 					// Each node adds only its own neighbours. Links come out two-way because both
 					// nodes run this loop.
-					current0.Connections.Add(node);
+					current.Connections.Add(node);
 				}
 			}
 		}

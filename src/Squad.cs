@@ -1133,9 +1133,9 @@ public class Squad : MonoBehaviour {
 		if(unitParams.armyType == UnitParams.ArmyType.Archer) {
 			// An archer is at close range only when the distance is 0 or 1. This value is written
 			// to every soldier's animation.
-			bool bb = distance > 1 ? false : true;
+			bool closeRange = distance <= 1;
 			foreach (UnitAnimations child in units_) {
-				child.archerInCloseRange = bb;
+				child.archerInCloseRange = closeRange;
 			}
 		}
 		
