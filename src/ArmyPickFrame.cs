@@ -244,8 +244,6 @@ public class ArmyPickFrame : MonoBehaviour
 
 	public void OnClickStart()
 	{
-		GameObject[] cameraObjects = GameObject.FindGameObjectsWithTag("GameController");
-
 
 		BG_Sound backgroundSound = FindObjectOfType<BG_Sound>();
 		backgroundSound.ChangeSoundWar();

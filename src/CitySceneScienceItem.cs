@@ -63,15 +63,12 @@ public class CitySceneScienceItem : CitySceneAddSubSlider {
 		progressSlider.value = fraction;
 		levelLabel.text = level.ToString();
 		
-		int ist = Mathf.FloorToInt(gameResources.ScienceLevel[(int)scienceEnum]);
-
-		
 		// Progress per turn, shown as a percent: scientists × (base multiplier + bonus × knowledge
 		// level), halved for each level reached. For example, 4 × 0.5 / 2² = 0.5, shown as
 		// "50.0%".
 		float scientistPower = gameResources.scientistsInScience[(int)scienceEnum]
 			*(gameResources.ScientistsMulti+gameResources.ScientistsMultiLevel*Mathf.FloorToInt(gameResources.ScienceLevel[(int)Game_Resources.ScienceEnum.Science]))
-				/ Mathf.Pow(2,ist);
+				/ Mathf.Pow(2,level);
 		scientistPower*=100f;
 		progressLabel.text = scientistPower.ToString("0.0")+ "%";
 	}

@@ -3,16 +3,13 @@ using System.Text;
 public class GamblingParser : MonoBehaviour {
 
 	private string getSpecialCharLine(){
-		byte[] buffer1 = {124, 45};
-		return Encoding.UTF8.GetString(buffer1);
+		return Encoding.UTF8.GetString(new byte[] {124, 45});
 	}
 	private string getSpecialCharChanel(){
-		byte[] buffer1 = {124, 58};
-		return Encoding.UTF8.GetString(buffer1);
+		return Encoding.UTF8.GetString(new byte[] {124, 58});
 	}
 	private string getSpecialCharByte(){
-		byte[] buffer1 = {124, 95, 39};
-		return Encoding.UTF8.GetString(buffer1);
+		return Encoding.UTF8.GetString(new byte[] {124, 95, 39});
 	}
 	
 	void Start() {

@@ -578,8 +578,7 @@ public class Game_Resources : MonoBehaviour {
         while (textInfo > 27)
         {
             int index = gameTextValue.IndexOf("\n");
-            string newstring = gameTextValue.Substring(index+1);
-            gameTextValue = newstring;
+            gameTextValue = gameTextValue.Substring(index+1);
             textInfo--;
         }
         // Add text add refresh

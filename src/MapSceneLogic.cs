@@ -547,7 +547,6 @@ public class MapSceneLogic : MonoBehaviour {
 
                     //select start and final point
                     MapElement gamerProvince = null;
-                    MapElement startProvince = null;
 
                     MapElement[] elementyMapy = mapFlagContainer.GetComponentsInChildren<MapElement>();
                     List<MapElement> gamerProvinces = new List<MapElement>();
@@ -579,8 +578,8 @@ public class MapSceneLogic : MonoBehaviour {
                             freeprovinces.Add(item);
                         }
                     }
-                    // This value is never read; the final province is drawn again below.
-                    int tempInt1 = Random.Range(0, gamerProvinces.Count);
+                    // This draw is never used; the final province is drawn again below.
+                    Random.Range(0, gamerProvinces.Count);
                     // A saved currentFigureId > 0 resumes from the province where the figure last
                     // stood. Otherwise the figure starts on a free province, or on an AI province
                     // when no free one exists.
@@ -588,19 +587,16 @@ public class MapSceneLogic : MonoBehaviour {
 
                     } else if (freeprovinces.Count > 0)
                     {
-                        int tempInt2 = Random.Range(0, freeprovinces.Count);
-                        defaulStartPosition = freeprovinces[tempInt2];
+                        defaulStartPosition = freeprovinces[Random.Range(0, freeprovinces.Count)];
                     }
                     else
                     {
-                        int tempInt2 = Random.Range(0, AIprovinces.Count);
-                        defaulStartPosition = AIprovinces[tempInt2];
+                        defaulStartPosition = AIprovinces[Random.Range(0, AIprovinces.Count)];
                     }
 
                     if (gamerProvinces.Count > 0)
                     {
-                        int tempInt2 = Random.Range(0, gamerProvinces.Count);
-                        defaulFinalPosition = gamerProvinces[tempInt2];
+                        defaulFinalPosition = gamerProvinces[Random.Range(0, gamerProvinces.Count)];
                     }
                     else
                     {
@@ -627,8 +623,7 @@ public class MapSceneLogic : MonoBehaviour {
                         gameresources.attackFigurePathID = new List<int>();
                         foreach (MapElement item in path)
                         {
-                            int tmpId = item.ElementId;
-                            gameresources.attackFigurePathID.Add(tmpId);
+                            gameresources.attackFigurePathID.Add(item.ElementId);
                         }
                         SetScrollviewPosition(defaulStartPosition);
                     }

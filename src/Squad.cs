@@ -1145,8 +1145,7 @@ public class Squad : MonoBehaviour {
 	public int GetDistanceToTile(TileProperties currentTile, TileProperties finalTile) {
 		// The distance is the path node count minus one, so the start tile itself does not count.
 		// A null path from Calculate would throw here.
-		int distance = AStarHelper.Calculate(currentTile.pathNode, finalTile.pathNode, true, false).Count - 1;
-		return distance;
+		return AStarHelper.Calculate(currentTile.pathNode, finalTile.pathNode, true, false).Count - 1;
 	}
 	
 }

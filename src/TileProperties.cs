@@ -121,7 +121,7 @@ public class TileProperties : MonoBehaviour {
 								if(!deselected)
 								{
 									//pokazuję domyślna kratkę
-									temp = new Color(1f, 1f, 1f, 0.25f);
+									temp = almostTransparent;
 									emptyArea.GetComponent<MeshRenderer>().material.color = temp;
 								}	
 
@@ -143,7 +143,7 @@ public class TileProperties : MonoBehaviour {
 					if(!deselected)
 					{
 						//pokazuję domyślna kratkę
-						temp = new Color(1f, 1f, 1f, 0.25f);
+						temp = almostTransparent;
 						emptyArea.GetComponent<MeshRenderer>().material.color = temp;
 					}
 					canAttackArea.GetComponent<MeshRenderer>().material.color = transparent;

@@ -7,8 +7,6 @@ public class iOSBasicPlugin
 	/// </summary>
 	public static bool IsInternet()
 	{
-        bool internet = Application.internetReachability != NetworkReachability.NotReachable;
-
-        return internet;
+        return Application.internetReachability != NetworkReachability.NotReachable;
 	}
 }
