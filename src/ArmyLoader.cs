@@ -97,10 +97,10 @@ public class ArmyLoader : MonoBehaviour {
         summaryMenu.FillSumaryMenu(lostPlayerArmy, lostEnemyArmy, victory);
         summaryMenu.gameObject.SetActive(true);
 
-        // PlayerEndArmy itself is stored, not a copy, so setting slot 3 to 0 also changes the
+        // PlayerEndArmy itself is stored, not a copy, so clearing the General slot also changes the
         // player's end count.
         gameResources.Army = PlayerEndArmy;
-        gameResources.Army[3] = 0;
+        gameResources.Army[(int)ArmySettings.ArmyType.General] = 0;
     }
 
     void CheckResArmy() {
@@ -130,9 +130,9 @@ public class ArmyLoader : MonoBehaviour {
         MapArmyPreset.MapArmyParams mArmyPreset = gameResources.getToWarScene();
         for (int i = 0; i < mArmyPreset.army.Length; i++) {
             ArmySettings.ArmyType at = mArmyPreset.army[i];
-            // Types with a value of 4 or more are skipped. The tile index still follows i, so
+            // MaxArmyType marks an unset slot and is skipped. The tile index still follows i, so
             // skipped entries leave their tiles empty.
-            if ((int)at < 4) {
+            if (at < ArmySettings.ArmyType.MaxArmyType) {
                 Debug.Log("MapArmySettings TYPE = " + at.ToString());
                 createUnitAtTile(at, armySettings.Army2[i].GetComponent<TileProperties>(), mArmyPreset.armyRace, ArmySettings.Armyside.Enemy, true);
             }

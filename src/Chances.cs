@@ -21,8 +21,8 @@ public class Chances : MonoBehaviour
 
 		if(gameResources != null)
 		{
-			// Index 5 is the hit-chance research slot; level 1 maps to the minimum chance.
-			float scienceLevel = gameResources.ScienceLevel[5] - 1; // 1 is default lv
+			// Weapon research sets the hit chance; level 1 maps to the minimum chance.
+			float scienceLevel = gameResources.ScienceLevel[(int)Game_Resources.ScienceEnum.Weapon] - 1; // 1 is default lv
 
 			// Reaches MaxHitChance at level MaxLevels+1; e.g. level 11 with 20 max levels gives
 			// 0.5 + 0.5*0.5 = 0.75.

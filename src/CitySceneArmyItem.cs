@@ -53,7 +53,7 @@ public class CitySceneArmyItem : CitySceneAddSubSlider
 				isDisabledBuy = true;
 				AddButton.isEnabled = false;
 				// The achievement is checked only at the moment buying becomes disabled.
-				if(gameResources.Army[2] >= 10) {                    
+				if(gameResources.Army[(int)ArmySettings.ArmyType.Horseman] >= 10) {                    
                     SA_Singleton<UM_GameServiceManager>.Instance.UnlockAchievement("emg.grandarmy");
                 }
 			}

@@ -214,7 +214,7 @@ public class Game_Resources : MonoBehaviour {
             // Population cap. With base 1000, 2 cities, PopulationLimit 1000 and Population
             // science 3.5, floor(2.5) = 2 gives 1000 + 2 * (1000 + 200) = 3400. Science level 1
             // adds nothing.
-            return Mathf.FloorToInt(BasePopulationLimit  + Cities * (PopulationLimit + PopulationLimit * 0.1f * Mathf.FloorToInt(ScienceLevel[1] - 1)));
+            return Mathf.FloorToInt(BasePopulationLimit  + Cities * (PopulationLimit + PopulationLimit * 0.1f * Mathf.FloorToInt(ScienceLevel[(int)ScienceEnum.Population] - 1)));
         }
     }
 

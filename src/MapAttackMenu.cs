@@ -178,9 +178,8 @@ public class MapAttackMenu : MonoBehaviour
 
         for (int i = 0; i < settingsElement.army.Length; i++)
         {
-            // The enum's zero value is counted as footmen; any type other than these three is not
-            // counted at all.
-            if (settingsElement.army[i] == 0)
+            // Any type other than these three is not counted.
+            if (settingsElement.army[i] == ArmySettings.ArmyType.Soldier)
             {
                 eFootman += 1;
             }

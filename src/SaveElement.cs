@@ -46,10 +46,8 @@ public class SaveElement : MonoBehaviour {
 				filedElement.SetActive(true);
 			}
 		} else {
-            // The upper bound is exclusive: races 0 to 2 for an empty slot.
-            int tempInt = Random.Range(0, 3);
-            ArmySettings.Race tempRace = (ArmySettings.Race)tempInt;
-            generalFace[1].updateSpriteManual(tempRace);
+            // An empty slot shows a random race; the upper bound is exclusive.
+            generalFace[1].updateSpriteManual((ArmySettings.Race)Random.Range(0, (int)ArmySettings.Race.MaxRace));
             emptyElement.SetActive(true);
 			filedElement.SetActive(false);
 		}

@@ -63,7 +63,7 @@ public class VictoryLogic : MonoBehaviour {
             horseman.text = gameResources.Army[2].ToString();
             scientists.text = gameResources.Scientists.ToString();
             // scienceLevel needs at least seven labels, and ScienceLevel at least seven entries.
-            for (int i = 0; i < 7; i++) {
+            for (int i = 0; i < (int)Game_Resources.ScienceEnum.MaxSience; i++) {
                 scienceLevel[i].text = Mathf.FloorToInt(gameResources.ScienceLevel[i]).ToString();
             }
             // Progress as a share of WonderMax, clamped to 0 to 100 percent (in long, so a large progress can't overflow).
