@@ -267,7 +267,7 @@ public class AiScript : MonoBehaviour {
                 checkAgain = true;
             } else if (playerUnit.weights.actionsReqToAttackPlayer <= aiUnit.unitParams.ActionsLeft) {
 
-                // próba podejœæ do najbli¿szej wrogiej jednostki:                
+                // próba podejść do najbliższej wrogiej jednostki:                
 
                 Debug.Log("Player poza zasiegiem ataku - podejsc do najblizszego tila");
                 TileProperties target = null;

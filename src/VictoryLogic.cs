@@ -9,7 +9,7 @@ public class VictoryLogic : MonoBehaviour {
 
     Game_Resources gameResources;
 
-    // flaga zwyciêstwa/pora¿ki
+    // flaga zwycięstwa/porażki
     public GameObject WIN, LOST;
     // pola statystyczne
     public UILabel turn, difficult;
