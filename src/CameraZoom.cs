@@ -84,8 +84,8 @@ public class CameraZoom : MonoBehaviour
 				Vector2 limitDir = new Vector2(scaleDiff * aspect, scaleDiff) * normalizeValue;
 
 				// Re-clamps position because zooming out narrows the allowed area.
-				position.x = Mathf.Clamp(position.x, -limitDir.x, limitDir.x);;
-				position.y = Mathf.Clamp(position.y, -limitDir.y, limitDir.y);;
+				position.x = Mathf.Clamp(position.x, -limitDir.x, limitDir.x);
+				position.y = Mathf.Clamp(position.y, -limitDir.y, limitDir.y);
 
 				transformCam.position = position;
 			}

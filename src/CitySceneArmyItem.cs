@@ -145,7 +145,7 @@ public class CitySceneArmyItem : CitySceneAddSubSlider
 				multi = multiplayerBuy[i];
 			}
 			
-			int tvalue = gameResources.getValue(costValue[i]);;
+			int tvalue = gameResources.getValue(costValue[i]);
 			int value = tvalue - (int)(multi * addToAmount);
 			if (value < 0) {
 				value = 0;
