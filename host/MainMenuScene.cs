@@ -189,8 +189,8 @@ public static class MainMenuScene
         victory.archer = B.Label("Archers", v);
         victory.horseman = B.Label("Horsemen", v);
         victory.scientists = B.Label("Scientists", v);
-        victory.scienceLevel = new UILabel[7];
-        for (int i = 0; i < 7; i++) victory.scienceLevel[i] = B.Label("Level" + (Game_Resources.ScienceEnum)i, v);
+        victory.scienceLevel = new UILabel[(int)Game_Resources.ScienceEnum.MaxSience];
+        for (int i = 0; i < victory.scienceLevel.Length; i++) victory.scienceLevel[i] = B.Label("Level" + (Game_Resources.ScienceEnum)i, v);
         victory.wonder = B.Label("Wonder", v);
         Button("VictoryBack", v, menu.BackClick);
     }
